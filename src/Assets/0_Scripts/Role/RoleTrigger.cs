@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RoleTrigger : MonoBehaviour
+{
+    public RoleTriggerType roleTriggerType;
+}

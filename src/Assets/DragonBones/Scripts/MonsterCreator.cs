@@ -1,0 +1,193 @@
+using System;
+using UnityEngine;
+
+public class MonsterCreator : MonoBehaviour
+{
+	[Header("场上没有怪物的小怪创建时间")]
+	public float noMonsterCreateTime = 1f;
+	[Header("场上有怪物时小怪创建时间")]
+	public float hasMonsterCreateTime = 3f;
+	[Header("最小小怪创建时间")]
+	public float minHasMonsterCreateTime = 1.5f;
+	[Header("关卡小怪数量")]
+	public int levelMonsterCount = 20;
+	public bool enabelCreatorMonstor;
+	public Transform monsterBornPos;
+	[HideInInspector]
+	private int _currentLevel;
+	[HideInInspector]
+	public int curMonsterCount;
+	[HideInInspector]
+	public int totalMonsterCount;
+	[HideInInspector]
+	public int monsterIndex;
+	private Transform _road;
+	private float timeLapses;
+	private GameManager _manager;
+	private JSONObject levelConfigData;
+	private int levelCount;
+	private JSONObject monsterWavesInfo;
+	public bool isBossAppear;
+	private int currentMonsterCount;
+	public Animator unlockRole;
+	private bool isLSL;
+	private int getGunMonsterCount;
+	public GameObject[] goodProps;
+	public RoleController controller;
+	private bool bossCreateFinish;
+	private float delayTime = 0.5f;
+	private bool isGameComplete;
+	public Animator monsterCache;
+	private int deadMonsterCount;
+
+	private void Start()
+	{
+		this._manager = MonoSingleton<GameManager>.Instance();
+		this._road = this._manager.controller.road;
+		this._manager.killMonsterCount = 0;
+		this._manager.maxComboCount = 0;
+		this._manager.treadMonsterCount = 0;
+		this.isLSL = this._manager.roleType.Equals(Common.RoleType.LSL);
+		this.ResetCurrentHard();
+		this.controller = this._manager.controller.runPlayer;
+	}
+
+	private void Update()
+	{
+		if (!this._manager.IsGameOn)
+		{
+			return;
+		}
+		if (!this.isBossAppear && this.enabelCreatorMonstor)
+		{
+			this.timeLapses -= Time.deltaTime;
+			if (this.timeLapses <= 0f)
+			{
+				this.CreateMonster();
+			}
+		}
+		if (this.bossCreateFinish)
+		{
+			this.delayTime -= Time.deltaTime;
+			if (this.delayTime < 0f)
+			{
+				this.CreateBoss();
+				this.bossCreateFinish = false;
+				this.delayTime = 0.5f;
+			}
+		}
+	}
+
+	public void ResetCurrentHard()
+	{
+		this._currentLevel = this._manager.gameHardDegree;
+		this.levelConfigData = ClassSingleton.CSingletn<DataManager>.Instance().levelDataConfig;
+		this.levelCount = this.levelConfigData["level"].Count;
+		int num = this._manager.gameHardDegree - 1;
+		int num2 = num % this.levelCount;
+		if (!this.isGameComplete && num > this._manager.gameCompleteIndex)
+		{
+			this.isGameComplete = true;
+		}
+		if (this.isGameComplete)
+		{
+			num2 = this._manager.gameCompleteIndex + (num - this._manager.gameCompleteIndex) % (this.levelCount - this._manager.gameCompleteIndex);
+		}
+		this.monsterWavesInfo = this.levelConfigData["level"][num2];
+		this.monsterIndex = 0;
+		this.levelMonsterCount = this.monsterWavesInfo["monsters"].Count;
+		this.currentMonsterCount = 0;
+		BaseEntity.entityStaticId = 0;
+	}
+
+	public void CreateMonster()
+	{
+		GameObject gameObject = null;
+		string text = this.monsterWavesInfo["monsters"][this.monsterIndex % this.monsterWavesInfo["monsters"].Count].str;
+		this.currentMonsterCount++;
+		if (this.isLSL || !text.Contains("教学"))
+		{
+			if (text.Contains("rand"))
+			{
+				text = this.monsterWavesInfo[text][UnityEngine.Random.Range(0, this.monsterWavesInfo[text].Count)].str;
+			}
+			string str = this.levelConfigData["dict"][text]["res"].str;
+			GameObject original = Resources.Load(str) as GameObject;
+			gameObject = UnityEngine.Object.Instantiate<GameObject>(original);
+			BaseEntity component = gameObject.GetComponent<BaseEntity>();
+			if (component != null)
+			{
+				component.monstorCreator = this;
+				component.InitData();
+			}
+			if (!this.isBossAppear && this.currentMonsterCount % this.levelMonsterCount == 0)
+			{
+				this.bossCreateFinish = true;
+				this.isBossAppear = true;
+			}
+			else
+			{
+				this.timeLapses = this.monsterWavesInfo["times"][this.monsterIndex % this.monsterWavesInfo["monsters"].Count].n;
+			}
+		}
+		if (gameObject != null)
+		{
+			gameObject.transform.SetParent(this._road, false);
+			Vector3 position = gameObject.transform.position;
+			position.x = this.monsterBornPos.position.x;
+			gameObject.transform.position = position;
+		}
+		this.monsterIndex++;
+		this.curMonsterCount++;
+		if (!this.isBossAppear)
+		{
+			this.totalMonsterCount++;
+		}
+	}
+
+	public void CreateBoss()
+	{
+		Monster monster = this._manager.controller.BossAppear();
+		monster.monstorCreator = this;
+		this.isBossAppear = true;
+	}
+
+	public void MonsterDoDestory(bool isBoss = false, bool isDead = false)
+	{
+		if (isBoss)
+		{
+			this.isBossAppear = false;
+			this.ResetCurrentHard();
+		}
+		else
+		{
+			if (isDead)
+			{
+				this._manager.killMonsterCount++;
+				if (!this.controller.isChangeGun)
+				{
+					this.getGunMonsterCount++;
+					if (this.getGunMonsterCount % 15 == 0 && this.goodProps != null && this.goodProps.Length > 0)
+					{
+						int num = UnityEngine.Random.Range(0, this.goodProps.Length);
+						GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.goodProps[num]);
+						Vector3 position = gameObject.transform.position;
+						gameObject.transform.SetParent(null, false);
+						gameObject.transform.position = position;
+						Box component = gameObject.GetComponent<Box>();
+						if (component)
+						{
+							component.gunIndex = num + 1;
+						}
+					}
+					if (this.getGunMonsterCount % 50 == 0)
+					{
+						Resources.UnloadUnusedAssets();
+						GC.Collect();
+						Debug.Log("50怪 回收 垃圾");
+					}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using System;using System.Collections;
+using UnityEngine;
+
+
+public class StreetLamp : HarmObject
+{
+}

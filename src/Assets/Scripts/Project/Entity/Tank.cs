@@ -1,0 +1,62 @@
+using UnityEngine;
+
+public class Tank : BaseEntity
+{
+    private Vector3 startPoint;
+
+    public Gun gun;
+
+    private float totalReloadTime;
+
+    private float currentReloadTime;
+
+    bool isFire = false;
+
+    public override void OnEnter()
+    {
+        base.OnEnter();
+        startPoint = Camera.main.WorldToScreenPoint(transform.position);
+        startPoint.z = 0;
+        Debug.Log("AAAAAAAAAAAAAAAAAAAAAAAAAAAAA");
+        totalReloadTime = gun.totalReloadTime;
+    }
+
+    public override void GameRefresh(float dt)
+    {
+        if (manager.IsGameOn)
+        {
+            if (Input.GetMouseButtonUp(0))
+            {
+                isFire = false;
+            }
+            else if (Input.GetMouseButtonDown(0))
+            {
+                    isFire = true;
+                    currentReloadTime = 0;
+            }
+            if (isFire)
+            {
+                Vector3 v3 = Input.mousePosition;
+                if (v3.x > startPoint.x)
+                {
+                    float rad = 180 / Mathf.PI * Mathf.Atan((v3.y - startPoint.y) / (v3.x - startPoint.x));
+                    if (rad > 0)
+                    {
+                        rad = Mathf.Clamp(rad, 0, 60);
+                    }
+                    else if (rad < 0)
+                    {
+                        rad = Mathf.Clamp(rad, -30, 0);
+                    }
+                    transform.localRotation = Quaternion.Euler(new Vector3(0, 0, rad));
+                }
+                gun.DoFire();
+            }
+        }
+    }
+
+    void OnTriggerEnter2D(Collider2D coll)
+    {
+
+    }
+}

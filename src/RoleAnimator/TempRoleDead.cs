@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class TempRoleDead : StateMachineBehaviour {
+
+    private TempRole role;
+
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        role = animator.GetComponent<TempRole>();
+    }
+
+    public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        if (animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1)
+        {
+            role.DeadDone();
+        }
+    }
+}
