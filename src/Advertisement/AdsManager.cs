@@ -15,7 +15,7 @@ public class AdsManager
 
     public enum PlayResult
     {
-        OK,
+        Success,
         NoReady,
         Skipped,
         Failed
@@ -50,8 +50,8 @@ public class AdsManager
                 case global::AdPlayState.Fail:
                     callback(PlayResult.Failed);
                     break;
-                case global::AdPlayState.OK:
-                    callback(PlayResult.OK);
+                case global::AdPlayState.Success:
+                    callback(PlayResult.Success);
                     break;
             }
         });

@@ -155,7 +155,7 @@ public class MainUI : MonoBehaviour,EventReceiver.IEventReceiver
         AdsManager.instance.PlayAds((AdsManager.PlayResult result) =>
         {
             Debug.Log("播放广告结果 ===》" + result);
-            if (result == AdsManager.PlayResult.Sucess)
+            if (result == AdsManager.PlayResult.Success)
             {
                 RewardPanel _rewardPanel = MonoSingleton<UIManager>.Instance().CreateUI<RewardPanel>("Prefabs/UI/RewardtPanel");
             }

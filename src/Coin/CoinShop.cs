@@ -117,7 +117,7 @@ public class CoinShop : MonoBehaviour
             Content = string.Format(Content, needCoin, value, title);
             DlgConfirm.Show(Content, (result) =>
             {
-                if (result == (int)DlgConfirm.AnswerType.OK)
+                if (result == 1)
                 {
                     UserManager.instance.gold += value;
                     UserManager.instance.coin -= needCoin;

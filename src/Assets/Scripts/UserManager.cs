@@ -481,7 +481,7 @@ public class UserManager {
 		int unlock = PlayerPrefs.GetInt ("unlock_" + roleType);
 		RoleInfo info = GameRule.GetRoleInfo (roleType, level);
 		info.unlock = (unlock <= 0) ? false : true;
-		if (roleType == Common.RoleType.Type_1) {
+		if (roleType == Common.RoleType.LSL) {
 			info.unlock = true;
 		}
 		return info;

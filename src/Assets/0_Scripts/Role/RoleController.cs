@@ -634,7 +634,7 @@ public class RoleController : BaseEntity
     IEnumerator GameOver()
     {
         yield return new WaitForSeconds(1);
-        EventDispatcher.FireEventHandler(EventMessageType.GameResult);
+        EventDispatcher.FireEventHandler(EventMessageType.GameResult, null);
     }
 
     public void RefreshFlyStatus(bool isFly = true)

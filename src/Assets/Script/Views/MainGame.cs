@@ -831,7 +831,7 @@ public class MainGame : BaseLayer
         {
             switch (result)
             {
-                case AdsManager.PlayResult.OK:
+                case AdsManager.PlayResult.Success:
                     runPlayer.RoleRebirth();
                     GameGoOn();
                     if (GameBgMusic != null) _audioManager.PlayBackGroundMusic(GameBgMusic);

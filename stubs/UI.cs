@@ -1,0 +1,193 @@
+// Stand-in for Unity's UI without drawing (UnityEngine.UI, UnityEngine.Events): Graphic, Image, Text,
+// Button with serialized persistent calls, CanvasGroup, Canvas, Mask, Shadow, UnityEvent; plus the
+// 2D renderers the game sets (SpriteRenderer, ParticleSystem) and Camera. Written from the game's calls.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    /// <summary>A call set in a layout: a component (or GameObject) method with an optional int/string/bool/float argument.</summary>
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+        public string argument;
+
+        internal void Invoke()
+        {
+            if (target == null) return;
+            if (target is GameObject go && methodName == "SetActive") { go.SetActive(bool.Parse(argument)); return; }
+            var m = target.GetType().GetMethods().FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == (argument == null ? 0 : 1));
+            if (m == null) throw new MissingMethodException(target.GetType().Name, methodName);
+            object[] args = argument == null ? new object[0]
+                : new[] { Convert.ChangeType(argument, m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+            m.Invoke(target, args);
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent
+    {
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+        [NonSerialized] List<UnityAction> _listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) => (_listeners ??= new List<UnityAction>()).Add(call);
+        public void RemoveListener(UnityAction call) => _listeners?.Remove(call);
+        public void RemoveAllListeners() => _listeners?.Clear();
+        public int GetPersistentEventCount() => m_PersistentCalls.Count;
+        public void Invoke()
+        {
+            foreach (var p in m_PersistentCalls.ToList()) p.Invoke();
+            foreach (var l in (_listeners ?? new List<UnityAction>()).ToList()) l();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0>
+    {
+        [NonSerialized] List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) => (_listeners ??= new List<UnityAction<T0>>()).Add(call);
+        public void RemoveListener(UnityAction<T0> call) => _listeners?.Remove(call);
+        public void RemoveAllListeners() => _listeners?.Clear();
+        public void Invoke(T0 arg) { foreach (var l in (_listeners ?? new List<UnityAction<T0>>()).ToList()) l(arg); }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public RectTransform rectTransform => transform as RectTransform;
+    }
+    public class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        public Sprite sprite;
+        public Sprite overrideSprite { get => sprite; set => sprite = value; }
+        public Type type;
+        public FillMethod fillMethod;
+        [SerializeField] float m_FillAmount = 1;
+        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+        public void SetNativeSize()
+        {
+            if (sprite != null && transform is RectTransform rt) rt.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
+        }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+
+    [Serializable]
+    public struct SpriteState
+    {
+        public Sprite highlightedSprite, pressedSprite, disabledSprite;
+    }
+
+    public class Selectable : Behaviour
+    {
+        [SerializeField] bool m_Interactable = true;
+        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+        public SpriteState spriteState;
+        public Graphic targetGraphic;
+        public Image image => targetGraphic as Image ?? GetComponent<Image>();
+        public bool IsActive() => enabled && gameObject.activeInHierarchy;
+        /// <summary>Interactable, and no CanvasGroup above it says otherwise.</summary>
+        public bool IsInteractable()
+        {
+            if (!m_Interactable) return false;
+            for (var t = transform; t != null; t = t.parent)
+                foreach (var g in t.GetComponents<CanvasGroup>())
+                {
+                    if (!g.interactable) return false;
+                    if (g.ignoreParentGroups) return true;
+                }
+            return true;
+        }
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class Mask : Behaviour { public bool showMaskGraphic = true; }
+    public class Shadow : Behaviour { public Color effectColor = Color.black; }
+    public class Outline : Shadow { }
+}
+
+namespace UnityEngine
+{
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+        public bool ignoreParentGroups;
+    }
+
+    public class Canvas : Behaviour
+    {
+        public int sortingOrder;
+        public Camera worldCamera;
+    }
+
+    public class Renderer : Component
+    {
+        [SerializeField] bool m_Enabled = true;
+        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+        public int sortingOrder;
+        public string sortingLayerName = "Default";
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public bool flipX, flipY;
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public bool playOnAwake = true;
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+        public void Pause() => isPlaying = false;
+    }
+
+    public class Camera : Behaviour
+    {
+        public bool orthographic = true;
+        public float orthographicSize = 5;
+        public Rect rect = new Rect(0, 0, 1, 1);
+        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
+
+        /// <summary>Orthographic projection onto the 1366x768 screen.</summary>
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            float unitsPerPixel = orthographicSize * 2 / Screen.height;
+            return new Vector3((p.x - c.x) / unitsPerPixel + Screen.width / 2f, (p.y - c.y) / unitsPerPixel + Screen.height / 2f, p.z - c.z);
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 s)
+        {
+            Vector3 c = transform.position;
+            float unitsPerPixel = orthographicSize * 2 / Screen.height;
+            return new Vector3((s.x - Screen.width / 2f) * unitsPerPixel + c.x, (s.y - Screen.height / 2f) * unitsPerPixel + c.y, s.z + c.z);
+        }
+    }
+}
