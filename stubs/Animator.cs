@@ -201,7 +201,8 @@ namespace UnityEngine
         {
             _all.RemoveAll(a => a._destroyed);
             foreach (var a in _all.ToList())
-                if (a.enabled && a.gameObject != null && a.gameObject.Live) a.Tick();
+                if (a.enabled && a.gameObject != null && a.gameObject.Live)
+                    try { a.Tick(); } catch (Exception e) { Engine.LogException(e); }
         }
     }
 }

@@ -64,13 +64,16 @@ namespace UnityEngine
         public bool playOnAwake = true;
         [NonSerialized] bool _playing;
         [NonSerialized] float _start;
-        public bool isPlaying => _playing && !_destroyed && clip != null && (loop || Time.unscaledTime - _start < clip.length) && Time.unscaledTime >= _start;
+        [NonSerialized] AudioClip _shot;
+        [NonSerialized] float _shotEnd;
+        public bool isPlaying => !_destroyed && (_shot != null && Time.unscaledTime < _shotEnd
+            || _playing && clip != null && (loop || Time.unscaledTime - _start < clip.length) && Time.unscaledTime >= _start);
         public float time => _playing ? Time.unscaledTime - _start : 0;
         public void Play() { _playing = true; _start = Time.unscaledTime; }
         public void PlayDelayed(float delay) { _playing = true; _start = Time.unscaledTime + delay; }
-        public void Stop() => _playing = false;
+        public void Stop() { _playing = false; _shot = null; }
         public void Pause() => _playing = false;
-        public void PlayOneShot(AudioClip c, float volumeScale = 1) { }
+        public void PlayOneShot(AudioClip c, float volumeScale = 1) { _shot = c; _shotEnd = Time.unscaledTime + c.length; }
     }
 
     public static class Resources
@@ -106,8 +109,13 @@ namespace UnityEngine
             else if (File.Exists(b + ".video")) o = new Video.VideoClip { length = float.Parse(File.ReadAllText(b + ".video").Trim(), System.Globalization.CultureInfo.InvariantCulture) };
             else return null;
             o.name = Path.GetFileName(path);
+            Paths.AddOrUpdate(o, path);
             return _cache[path] = o;
         }
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Object, string> Paths = new System.Runtime.CompilerServices.ConditionalWeakTable<Object, string>();
+        /// <summary>For the host's screen: the Resources path an asset was loaded from, else its name.</summary>
+        public static string PathOf(Object asset) => Paths.TryGetValue(asset, out var p) ? p : asset.name;
+
         public static T Load<T>(string path) where T : Object
         {
             var o = Load(path);

@@ -28,6 +28,9 @@ namespace UnityEngine
             foreach (var r in Roots.ToList())
                 foreach (var o in Walk(r, includeInactive)) yield return o;
         }
+        /// <summary>The roots of the loaded scenes (kept ones included), for the host's screen.</summary>
+        public static IEnumerable<GameObject> SceneRoots() => Roots.Where(r => !r._destroyed).ToList();
+
         static IEnumerable<Object> Walk(GameObject g, bool inactive)
         {
             if (g._destroyed || (!inactive && !g._active)) yield break;
@@ -60,10 +63,14 @@ namespace UnityEngine
                 a[i] = args != null && i < args.Length ? args[i] : (ps[i].HasDefaultValue ? ps[i].DefaultValue : null);
             object r;
             try { r = m.Invoke(target, a); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
             if (r is IEnumerator en && target is MonoBehaviour mb && name != "GetEnumerator") return mb.StartCoroutine(en);
             return r;
         }
+
+        /// <summary>How many exceptions the game's callbacks threw (each logged, as Unity does, and the frame goes on).</summary>
+        public static int Errors;
+        internal static void LogException(Exception e) { Errors++; Debug.LogException(e); }
 
         /// <summary>Brings the behaviours of a subtree (or one behaviour) in line with its active/enabled state.</summary>
         internal static void Refresh(GameObject go, Component only = null)
@@ -147,6 +154,7 @@ namespace UnityEngine
             Resources.Reset();
             _fixedAccumulator = 0;
             Application.isQuitting = false;
+            Errors = 0;
         }
 
         /// <summary>Loads a scene now and sends OnApplicationFocus(true) as the player does at start.</summary>
@@ -177,7 +185,9 @@ namespace UnityEngine
             foreach (var b in LiveBehaviours()) if (b._started && b._onEnabled) Call(b, "Update", null);
             foreach (var b in SceneObjects(false).OfType<MonoBehaviour>().ToList()) b.RunInvokes();
             foreach (var b in SceneObjects(false).OfType<MonoBehaviour>().ToList()) b.RunCoroutines(false);
-            LateFrame?.Invoke();
+            if (LateFrame != null)
+                foreach (Action a in LateFrame.GetInvocationList())
+                    try { a(); } catch (Exception e) { LogException(e); }
             foreach (var b in LiveBehaviours()) if (b._started && b._onEnabled) Call(b, "LateUpdate", null);
             foreach (var b in SceneObjects(false).OfType<MonoBehaviour>().ToList()) b.RunCoroutines(true);
             var due = _destroyQueue.Where(p => p.Value <= Time.time + 1e-4f).ToList();

@@ -11,7 +11,8 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    /// <summary>A call set in a layout: a component (or GameObject) method with an optional int/string/bool/float argument.</summary>
+    /// <summary>A call set in a layout: a component (or GameObject) method with an int/string/bool/float argument,
+    /// or with none, when it takes the event's own argument.</summary>
     [Serializable]
     public class PersistentCall
     {
@@ -19,42 +20,53 @@ namespace UnityEngine.Events
         public string methodName;
         public string argument;
 
-        internal void Invoke()
+        internal void Invoke(object[] dynamic)
         {
             if (target == null) return;
             if (target is GameObject go && methodName == "SetActive") { go.SetActive(bool.Parse(argument)); return; }
-            var m = target.GetType().GetMethods().FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == (argument == null ? 0 : 1));
-            if (m == null) throw new MissingMethodException(target.GetType().Name, methodName);
-            object[] args = argument == null ? new object[0]
+            int n = argument != null ? 1 : dynamic.Length;
+            var m = target.GetType().GetMethods().FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == n)
+                ?? throw new MissingMethodException(target.GetType().Name, methodName);
+            object[] args = argument == null ? dynamic
                 : new[] { Convert.ChangeType(argument, m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
             m.Invoke(target, args);
         }
     }
 
     [Serializable]
-    public class UnityEvent
+    public abstract class UnityEventBase
     {
         [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+        public int GetPersistentEventCount() => m_PersistentCalls.Count;
+        protected void InvokePersistent(params object[] dynamic) { foreach (var p in m_PersistentCalls.ToList()) p.Invoke(dynamic); }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
         [NonSerialized] List<UnityAction> _listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => (_listeners ??= new List<UnityAction>()).Add(call);
         public void RemoveListener(UnityAction call) => _listeners?.Remove(call);
         public void RemoveAllListeners() => _listeners?.Clear();
-        public int GetPersistentEventCount() => m_PersistentCalls.Count;
         public void Invoke()
         {
-            foreach (var p in m_PersistentCalls.ToList()) p.Invoke();
+            InvokePersistent();
             foreach (var l in (_listeners ?? new List<UnityAction>()).ToList()) l();
         }
     }
 
     [Serializable]
-    public class UnityEvent<T0>
+    public class UnityEvent<T0> : UnityEventBase
     {
         [NonSerialized] List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => (_listeners ??= new List<UnityAction<T0>>()).Add(call);
         public void RemoveListener(UnityAction<T0> call) => _listeners?.Remove(call);
         public void RemoveAllListeners() => _listeners?.Clear();
-        public void Invoke(T0 arg) { foreach (var l in (_listeners ?? new List<UnityAction<T0>>()).ToList()) l(arg); }
+        public void Invoke(T0 arg)
+        {
+            InvokePersistent(arg);
+            foreach (var l in (_listeners ?? new List<UnityAction<T0>>()).ToList()) l(arg);
+        }
     }
 }
 
@@ -122,6 +134,40 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    /// <summary>Scrolling without drawing: a drag moves the content inside the viewport's bounds and reports the
+    /// normalized position (0 at the start, 1 at the end) through onValueChanged.</summary>
+    public class ScrollRect : Behaviour
+    {
+        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public RectTransform content;
+        public RectTransform viewport;
+        public bool horizontal = true, vertical;
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+
+        Vector2 Room()
+        {
+            var view = viewport != null ? viewport.rect.size : ((RectTransform)transform).rect.size;
+            return new Vector2(Mathf.Max(0, content.rect.width - view.x), Mathf.Max(0, content.rect.height - view.y));
+        }
+        public Vector2 normalizedPosition
+        {
+            get { var r = Room(); return new Vector2(r.x > 0 ? -content.anchoredPosition.x / r.x : 0, r.y > 0 ? content.anchoredPosition.y / r.y : 0); }
+            set { var r = Room(); content.anchoredPosition = new Vector2(horizontal ? -value.x * r.x : content.anchoredPosition.x, vertical ? value.y * r.y : content.anchoredPosition.y); onValueChanged.Invoke(normalizedPosition); }
+        }
+        public float horizontalNormalizedPosition { get => normalizedPosition.x; set => normalizedPosition = new Vector2(value, normalizedPosition.y); }
+
+        /// <summary>The host drags by (dx, dy) pixels.</summary>
+        public void Drag(Vector2 delta)
+        {
+            var r = Room();
+            var p = content.anchoredPosition;
+            if (horizontal) p.x = Mathf.Clamp(p.x + delta.x, -r.x, 0);
+            if (vertical) p.y = Mathf.Clamp(p.y + delta.y, 0, r.y);
+            content.anchoredPosition = p;
+            onValueChanged.Invoke(normalizedPosition);
+        }
     }
 
     public class Mask : Behaviour { public bool showMaskGraphic = true; }
