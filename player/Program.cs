@@ -68,8 +68,10 @@ static class Program
         var go = GameObject.Find(w[1]);
         var scroll = go == null ? null : go.GetComponent<ScrollRect>();
         if (scroll == null) { Console.WriteLine("drag: no active ScrollRect at " + w[1]); return; }
-        scroll.Drag(new Vector2(float.Parse(w[2]), float.Parse(w[3])));
-        Run(0);
+        // a finger moves at most 40 px a frame, and the ScrollRect reports each frame's move
+        var delta = new Vector2(float.Parse(w[2]), float.Parse(w[3]));
+        int frames = Math.Max(1, (int)Math.Ceiling(delta.magnitude / 40));
+        for (int i = 0; i < frames && !_quit; i++) { scroll.Drag(delta / frames); Run(0); }
     }
 
     /// <summary>Prints the active objects indented, each Text's text and each Image's sprite and fill.</summary>
@@ -87,7 +89,8 @@ static class Program
         var text = t.GetComponent<Text>();
         if (text != null) parts.Add("\"" + text.text.Replace("\n", "\\n") + "\"");
         var image = t.GetComponent<Image>();
-        if (image != null) parts.Add("[" + (image.sprite != null ? Resources.PathOf(image.sprite) : "no sprite") + (image.fillAmount < 1 ? " fill " + image.fillAmount.ToString("0.##") : "") + "]");
+        if (image != null) parts.Add("[" + (image.sprite != null ? Resources.PathOf(image.sprite) : "no sprite") + (image.fillAmount < 1 ? " fill " + image.fillAmount.ToString("0.##") : "")
+            + (image.color != Color.white ? " #" + string.Concat(new[] { image.color.r, image.color.g, image.color.b }.Select(c => ((int)Math.Round(c * 255)).ToString("X2"))) : "") + "]");
         var button = t.GetComponent<Button>();
         if (button != null && !button.IsInteractable()) parts.Add("(disabled)");
         Console.WriteLine(string.Join(" ", parts));

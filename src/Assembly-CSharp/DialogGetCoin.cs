@@ -42,7 +42,7 @@ public class DialogGetCoin : MonoBehaviour {
 	public void ToBuyGoldUI()
 	{
 		MonoSingleton<AudioManager>.Instance().PlayOpenEndlessMode();
-		MonoSingleton<UIManager>.Instance().CreateUI<CoinShop>("Prefabs/UI/CoinShop");
+		MonoSingleton<UIManager>.Instance().CreateUI<CoinShopXiaoM>("Prefabs/UI/CoinShop");
 	}
 
 	public void OnClickClose()

@@ -136,11 +136,14 @@ public class HomeUI : MonoBehaviour {
 
     public void ShowChooseLevel()
     {
+        ShowUI("ChooseLevel");
     }
 
     public void CloseChooseLevel()
     {
         MonoSingleton<AudioManager>.Instance().PlayCloseEndlessMode();
+        MonoSingleton<GameManager>.Instance().isFromMap = false;
+        CloseUI("ChooseLevel");
         if (OnDialogClose != null)
         {
             OnDialogClose(0);

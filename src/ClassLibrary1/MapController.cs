@@ -177,6 +177,7 @@ public class MapController : MonoBehaviour
     public void StartGame(int index)
     {
         _manager.levelIndex = index;
+        transform.Find("ChooseRoleInMap").gameObject.SetActive(true);
     }
 
     private Vector3 GetMaxToWorldPos()

@@ -27,10 +27,12 @@ public class GPGManager : MonoBehaviour
     public static void SaveScore(int score)
     {
         MyLog("save score:" + score);
+        Social.ReportScore(score, GPGSIds.leaderboard_leaderboard, (result) => MyLog("report result:" + result));
     }
 
     public static void ViewRank()
     {
+        Social.ShowLeaderboardUI();
     }
 
     static void MyLog(string msg)

@@ -372,6 +372,16 @@ public class UserManager {
 	public int TryInsertHighScore(int score)
 	{
 		int index = 0;
+		List<int[]> scores = LoadHighScore ();
+		while (index < scores.Count && scores [index] [0] >= score) {
+			index++;
+		}
+		if (index >= scores.Count) {
+			return 0;
+		}
+		scores.Insert (index++, new int[]{ score, GameRule.Now () }); //名次从1开始，0为未上榜
+		scores.RemoveAt (scores.Count - 1);
+		SaveHighScore ();
 		return index;
 	}
 
@@ -379,7 +389,7 @@ public class UserManager {
 	public int CalcCoinFromHangUp(int index)
 	{
 		int coin = 0;
-		if (index < _highScores.Count) {
+		if (index < _highScores.Count && _highScores [index][0] > 0) { //空位没有收益
 			int time = GameRule.Now() - _highScores [index][1];
 			int maxscore = GameRule.GetMaxScoreToCoin (_highScores [index][0]);
 			int maxSeconds = GameRule.GetMaxScondsForHangUp ();
