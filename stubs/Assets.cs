@@ -106,6 +106,7 @@ namespace UnityEngine
             else if (File.Exists(b + ".json")) o = new TextAsset { text = File.ReadAllText(b + ".json") };
             else if (File.Exists(b + ".png")) o = new Sprite();
             else if (File.Exists(b + ".wav")) o = AudioClip.FromWav(Path.GetFileName(path), File.ReadAllBytes(b + ".wav"));
+            else if (File.Exists(b + ".controller")) o = RuntimeAnimatorController.Parse(b + ".controller");
             else if (File.Exists(b + ".video")) o = new Video.VideoClip { length = float.Parse(File.ReadAllText(b + ".video").Trim(), System.Globalization.CultureInfo.InvariantCulture) };
             else return null;
             o.name = Path.GetFileName(path);

@@ -79,6 +79,7 @@ public class MapTests
     [Fact]
     public void NoStrengthShowsTheAlertInsteadOfTheRoleChoice()
     {
+        PlayerPrefs.SetInt("LanguageID", 0);
         PlayerPrefs.SetInt("Strength", 0);
         OpenMap();
         Game.Click(Page1 + "/1");
@@ -92,6 +93,7 @@ public class MapTests
     [Fact]
     public void MissionsPastTwentyShowTheComingSoonTip()
     {
+        PlayerPrefs.SetInt("LanguageID", 0);
         for (int i = 1; i <= 21; i++) PlayerPrefs.SetInt("Level" + i, 3);
         OpenMap();
         Drag(-1400);
@@ -108,7 +110,7 @@ public class MapTests
     public void StrengthLostWhileAwayComesBackAtTheStart()
     {
         PlayerPrefs.SetInt("Strength", 3);
-        PlayerPrefs.SetString("StrengthRecoverTime", ((int)UserManager.instance.GetTotleSeconds() - 1000).ToString());
+        PlayerPrefs.SetString("StrengthRecoverTime", ((int)(System.DateTime.Now - new System.DateTime(2018, 1, 1)).TotalSeconds - 1000).ToString());
         Game.ToHome();
         Assert.Equal(6, Strength);
     }
