@@ -122,9 +122,9 @@ namespace UnityEngine
         }
         public void Rebind() { _running = false; }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => Info();
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { Ensure(); return Info(); }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layer) =>
-            _state == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = new AnimationClip { name = _state.name, length = _state.length } } };
+            !Ensure() ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = new AnimationClip { name = _state.name, length = _state.length } } };
 
         AnimatorStateInfo Info() => _state == null ? new AnimatorStateInfo() : new AnimatorStateInfo
         {

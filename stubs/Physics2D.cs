@@ -19,6 +19,7 @@ namespace UnityEngine
         public bool simulated = true;
         public bool freezeRotation;
         [NonSerialized] internal Vector2 _force;
+        static Rigidbody2D() => System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Physics2D).TypeHandle);
         public RigidbodyType2D bodyType { get => isKinematic ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; set => isKinematic = value != RigidbodyType2D.Dynamic; }
         public Vector2 position => transform.position;
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
@@ -35,10 +36,11 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         internal abstract (Vector2 min, Vector2 max) Box();
         internal Vector2 Center => transform.TransformPoint(offset);
-        internal virtual bool Overlaps(Collider2D o)
+        /// <summary>Overlapping, or within the contact offset (skin) when given: two solid colliders touch.</summary>
+        internal virtual bool Overlaps(Collider2D o, float skin = 0)
         {
             var (a0, a1) = Box(); var (b0, b1) = o.Box();
-            return a0.x < b1.x && b0.x < a1.x && a0.y < b1.y && b0.y < a1.y;
+            return a0.x < b1.x + skin && b0.x < a1.x + skin && a0.y < b1.y + skin && b0.y < a1.y + skin;
         }
         public Bounds bounds { get { var (a, b) = Box(); return new Bounds((a + b) / 2, b - a); } }
     }
@@ -137,7 +139,7 @@ namespace UnityEngine
                     var a = colliders[i]; var b = colliders[j];
                     if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
                     if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-                    if (a.Overlaps(b)) now.Add((a, b));
+                    if (a.Overlaps(b, a.isTrigger || b.isTrigger ? 0 : 0.01f)) now.Add((a, b));
                 }
             foreach (var p in now.Where(p => !_contacts.Contains(p)).ToList()) Send(p, "Enter");
             foreach (var p in _contacts.Where(p => !now.Contains(p)).ToList()) Send(p, "Exit");

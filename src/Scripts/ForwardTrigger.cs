@@ -32,6 +32,10 @@ public class ForwardTrigger : MonoBehaviour
           if(m){
             m.StopCoroutine ("RunToEnd");
           }
+          //到达终点：按剩余血量记录星级（1-3），保留最好成绩
+          RoleController role = GameManager.Instance().controller.runPlayer;
+          string key = "Level" + GameManager.Instance().levelIndex;
+          PlayerPrefs.SetInt(key, Mathf.Max(PlayerPrefs.GetInt(key), Mathf.Clamp(Mathf.CeilToInt(3 * role.curHp / role.Hp), 1, 3)));
           EventDispatcher.FireEventHandler (EventMessageType.GameResult,null);
         }
         

@@ -398,6 +398,7 @@ public class BaseEntity : MonoBehaviour
         }
 
         boxCollider = transform.GetComponent<BoxCollider2D>();
+        if (defaultHp == 0) defaultHp = Hp;
 
         entityId = entityStaticId++;
 

@@ -875,7 +875,7 @@ public class RoleController : BaseEntity
             count = info.bullets;
         }
 
-        _currentGun.Reset(isInvincible, info.bullets);
+        _currentGun.Reset(isInvincible, count);
         RoleInfo roleInfo = UserManager.instance.GetRoleInfo(roleType);
         if (type.Equals(roleInfo.weapon))
         {

@@ -21,9 +21,16 @@ public class MainGameController
         _mainGame = mainGame;
         _manager = MonoSingleton<GameManager>.Instance();
         _manager.controller = this;
+        _manager.RefreshLayer();
         road = mainGame.road;
         runPlayer = mainGame.runPlayer;
         _manager.gameCurrnetSpeed = _manager.gameStartSpeed;
+        _manager.bossCircleIndex = 1;
+        _manager.InvincibleSpeedCoeficent = 0;
+        GoldIcon.goldRadio = 1;
+        Time.timeScale = _manager.gameTimeScale;
+        //开场动画结束前按钮不可用
+        SetMainBtnEnabe(false);
     }
 
     public MainGame GetMainGame()
@@ -32,43 +39,42 @@ public class MainGameController
     }
 
     /// <summary>
-    /// 新的背景场景：按startBgIndex选择，放在道路前方
+    /// 新的背景场景：按startBgIndex轮换
     /// </summary>
     public void CreateNewBackGroundScene(bool isAward)
     {
-        if (_mainGame.roads == null || _mainGame.roads.Length == 0)
+        GameObject[] roads = _mainGame.roads;
+        for (int i = 0; i < roads.Length; i++)
         {
-            return;
+            roads[i].SetActive(i == _manager.startBgIndex % roads.Length);
         }
-        for (int i = 0; i < _mainGame.roads.Length; i++)
-        {
-            _mainGame.roads[i].SetActive(i == _manager.startBgIndex % _mainGame.roads.Length);
-        }
-        _backGroundScene = _mainGame.roads[_manager.startBgIndex % _mainGame.roads.Length];
+        _backGroundScene = roads[_manager.startBgIndex % roads.Length];
         _backGroundScene.transform.localPosition = Vector3.zero;
         _manager.currentScreenCount = 0;
         _manager.startBgIndex++;
     }
 
     /// <summary>
-    /// 游戏进行中：背景随游戏速度移动，分数随时间增长
+    /// 游戏进行中：道路与背景随游戏速度向左移动，分数随时间增长
     /// </summary>
     public void GameUpdate(float dt)
     {
-        _manager.gameCurrnetSpeed = Mathf.Min(_manager.gameMaxSpeed, _manager.gameCurrnetSpeed + _manager.levelAddParameter1 * dt);
-        float speed = _manager.gameCurrnetSpeed * _manager.GetSpeedCoeficent;
-        if (_backGroundScene != null)
+        Vector3 move = new Vector3(_mainGame.moveSpeed.x * _manager.gameCurrnetSpeed * _manager.GetSpeedCoeficent * dt, 0, 0);
+        road.localPosition -= move;
+        _backGroundScene.transform.localPosition -= move;
+        if (_mainGame.NeedResetMap(_backGroundScene.transform.position))
         {
-            _backGroundScene.transform.localPosition -= Vector3.Scale(_mainGame.moveSpeed, new Vector3(speed, 0, 0)) * dt;
-            if (_mainGame.NeedResetMap(_backGroundScene.transform.position))
-            {
-                _backGroundScene.transform.localPosition = Vector3.zero;
-                _manager.currentScreenCount++;
-            }
+            //背景走完一屏，回到起点
+            _backGroundScene.transform.localPosition = Vector3.zero;
+            _manager.currentScreenCount++;
         }
-        AddScore(_manager.secondScordAdd * _manager.scoreDegree * dt);
+        _score += _manager.secondScordAdd * (1 + (_manager.gameHardDegree - 1) * _manager.scoreDegree) * dt;
+        _mainGame.gainScore.text = ((int)_score).ToString();
     }
 
+    /// <summary>
+    /// 加分（金币、道具），双倍金币时翻倍
+    /// </summary>
     public void AddScore(float score)
     {
         _score += score * GoldIcon.goldRadio;
@@ -87,17 +93,17 @@ public class MainGameController
     }
 
     /// <summary>
-    /// Boss出现：从MainGame.bosses中按难度选择，放在出生点
+    /// Boss出现：按难度轮换MainGame.bosses，放在出生位置
     /// </summary>
     public Monster BossAppear()
     {
         GameObject prefab = _mainGame.bosses[(_manager.gameHardDegree - 1) % _mainGame.bosses.Length];
         GameObject boss = Object.Instantiate(prefab);
         boss.transform.SetParent(road, false);
-        if (_manager.bossBornPos != null && _manager.bossBornPos.Count > 0)
-        {
-            boss.transform.position = _manager.bossBornPos[(_manager.bossCircleIndex - 1) % _manager.bossBornPos.Count].transform.position;
-        }
+        //出生位置：GameManager.bossBornPos轮换，没有时为预制体的位置
+        boss.transform.position = _manager.bossBornPos != null && _manager.bossBornPos.Count > 0
+            ? _manager.bossBornPos[(_manager.bossCircleIndex - 1) % _manager.bossBornPos.Count].transform.position
+            : prefab.transform.position;
         currentMonster = boss.GetComponentInChildren<Monster>();
         currentMonster._controller = this;
         currentMonster.InitBoss();
@@ -106,18 +112,21 @@ public class MainGameController
     }
 
     /// <summary>
-    /// Boss死亡：难度提升，下一波开始
+    /// Boss死亡：难度与速度提升，MonsterCreator随后开始下一波
     /// </summary>
     public void BossDead(Vector3 position)
     {
         currentMonster = null;
         _manager.gameHardDegree++;
         _manager.bossCircleIndex++;
-        _manager.gameCurrnetSpeed = Mathf.Min(_manager.gameMaxSpeed, _manager.gameCurrnetSpeed + _manager.levelAddParameter2);
+        _manager.gameCurrnetSpeed = Mathf.Min(_manager.gameMaxSpeed, _manager.gameCurrnetSpeed + _manager.levelAddParameter1);
         _mainGame.currentLevel.text = _manager.gameHardDegree.ToString();
         _mainGame.RefreshBossInfo(false);
     }
 
+    /// <summary>
+    /// 倒计时结束、开场动画结束：游戏开始或继续
+    /// </summary>
     public void GameStartOrContinue()
     {
         _manager.IsGameOn = true;
@@ -129,6 +138,10 @@ public class MainGameController
         _mainGame.buttonEnable = enable;
         _mainGame.gunBtn.interactable = enable;
         _mainGame.invincibleBtn.interactable = enable;
+        if (enable)
+        {
+            _mainGame.InvincibleState();
+        }
     }
 
     public void BackGroundChange(bool isAward)
@@ -137,7 +150,7 @@ public class MainGameController
     }
 
     /// <summary>
-    /// 复活后在原难度继续游戏
+    /// 结算界面上使用复活：在原难度继续
     /// </summary>
     public void DoResurgence(int hardDegree)
     {
@@ -147,7 +160,7 @@ public class MainGameController
     }
 
     /// <summary>
-    /// 结算：得分进入排行榜
+    /// 结算：显示得分、钻石、击杀、难度、最高连踩，得分进入最高分与排行榜
     /// </summary>
     public void ShowResult()
     {
@@ -158,6 +171,9 @@ public class MainGameController
         GPGManager.SaveScore((int)_score);
     }
 
+    /// <summary>
+    /// 离开游戏：保存到达的难度（主界面的继续游戏）
+    /// </summary>
     public void SceneExit()
     {
         _manager.IsGameOn = false;

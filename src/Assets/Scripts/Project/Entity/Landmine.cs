@@ -4,6 +4,7 @@ public class Landmine : BaseEntity {
 
 	// Use this for initialization
 	public override void Init () {
+		base.Init();
 	
 	}
 	
