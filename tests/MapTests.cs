@@ -41,6 +41,35 @@ public class MapTests
 
     static Sprite Sprite(string page, int mission) => Game.Find<Image>(page + "/" + mission).sprite;
 
+    /// <summary>Strength also comes back on the wall clock's five-minute marks while the game runs: stay clear of one.</summary>
+    static void ClearOfTheStrengthClock()
+    {
+        var now = System.DateTime.Now;
+        int left = 300 - (now.Minute % 5 * 60 + now.Second);
+        if (left < 30) System.Threading.Thread.Sleep((left + 1) * 1000);
+    }
+
+    /// <summary>From the map: mission n (on the first two pages), role 0, into the level.</summary>
+    static void PlayMission(int n)
+    {
+        ClearOfTheStrengthClock();
+        OpenMap();
+        Game.Click((n <= 10 ? Page1 : Page2) + "/" + n);
+        Game.Click(Map + "/ChooseRoleInMap/Role0");
+        Game.Wait(1.5f);
+        Assert.Equal("Level" + n, Scene);
+    }
+
+    /// <summary>Holds fire until the result shows.</summary>
+    static void PlayToTheEnd()
+    {
+        Input.Press(KeyCode.A);
+        for (int i = 0; i < 40 && !Game.Shown("Canvas/UI/ResultUI"); i++) Game.Wait(0.5f);
+        Input.Release(KeyCode.A);
+        Engine.Step();
+        Assert.True(Game.Shown("Canvas/UI/ResultUI"));
+    }
+
     [Fact]
     public void MapOpensFromHomeWithFirstMissionOpenTheRestLockedBossesMarkedAndStars()
     {
@@ -107,12 +136,44 @@ public class MapTests
     }
 
     [Fact]
-    public void StrengthLostWhileAwayComesBackAtTheStart()
+    public void AnOpenMissionCostsOneStrengthThroughTheRoleChoiceAndLoadsItsLevel()
+    {
+        PlayMission(1);
+        Assert.Equal(9, Strength);
+        Assert.True(MonoSingleton<GameManager>.Instance().isFromMap);
+        Assert.NotNull(BGControl.Instance);
+        Assert.True(Game.Shown("LevelItem(Clone)/Canvas/UI"));
+    }
+
+    [Fact]
+    public void ALevelPlayedToItsEndSavesItsStarsThenNextLevelAndHomeToTheMap()
+    {
+        PlayMission(1);
+        PlayToTheEnd();
+        Assert.Equal(3, PlayerPrefs.GetInt("Level1"));
+        Game.Click("Canvas/UI/ResultUI/Next");
+        Game.Wait(1.5f);
+        Assert.Equal("Level2", Scene);
+        Assert.Equal(8, Strength);
+        PlayToTheEnd();
+        Assert.InRange(PlayerPrefs.GetInt("Level2"), 1, 3);
+        Game.Click("Canvas/UI/ResultUI/Home");
+        Game.Wait(1.5f);
+        Assert.Equal("HomeScene", Scene);
+        Assert.True(Game.Shown(Map));
+        Assert.Equal(Ctrl.normalOpen, Sprite(Page1, 3));
+    }
+
+    [Fact]
+    public void StrengthLostWhileAwayComesBackAtTheStartAndMoreIsBoughtInTheShop()
     {
         PlayerPrefs.SetInt("Strength", 3);
         PlayerPrefs.SetString("StrengthRecoverTime", ((int)(System.DateTime.Now - new System.DateTime(2018, 1, 1)).TotalSeconds - 1000).ToString());
-        Game.ToHome();
+        ClearOfTheStrengthClock();
+        OpenMap();
         Assert.Equal(6, Strength);
+        Game.Click(Map + "/BuyStrength");
+        Assert.True(Game.Shown("Canvas/CoinShop(Clone)"));
     }
 
     // ---------- rules ----------
@@ -135,6 +196,41 @@ public class MapTests
         Game.Click(Page2 + "/11");
         Assert.True(Game.Shown(Map + "/ChooseRoleInMap"));
         Assert.Equal(11, MonoSingleton<GameManager>.Instance().levelIndex);
+    }
+
+    [Fact]
+    public void StarsFollowTheHpLeftAtTheEndAndTheBestIsKept()
+    {
+        foreach (var (had, hp, expected) in new[] { (0, 10f, 1), (0, 60f, 2), (3, 40f, 3) })
+        {
+            Game.Fresh();
+            PlayerPrefs.SetInt("Level1", 1);
+            PlayerPrefs.SetInt("Level2", had);
+            PlayMission(2);
+            Input.Press(KeyCode.A);
+            MonoSingleton<GameManager>.Instance().controller.runPlayer.curHp = hp;
+            PlayToTheEnd();
+            Assert.Equal(expected, PlayerPrefs.GetInt("Level2"));
+        }
+    }
+
+    [Fact]
+    public void NextLevelNeedsStrengthAndStopsAtTwenty()
+    {
+        PlayerPrefs.SetInt("LanguageID", 0);
+        PlayerPrefs.SetInt("Level19", 1);
+        PlayMission(20);
+        PlayToTheEnd();
+        Game.Click("Canvas/UI/ResultUI/Next");
+        Assert.Equal("更多关卡，敬请期待！", Game.Find<Text>("Canvas/DlgAlert(Clone)/Message").text);
+        Game.Click("Canvas/DlgAlert(Clone)/Ok");
+        Game.Wait(0.1f);
+
+        PlayerPrefs.SetInt("Strength", 0);
+        Game.Click("Canvas/UI/ResultUI/Next");
+        Assert.Equal("体力不足！", Game.Find<Text>("Canvas/DlgAlert(Clone)/Message").text);
+        Game.Wait(1);
+        Assert.Equal("Level20", Scene);
     }
 
     [Fact]
