@@ -179,7 +179,6 @@ namespace UnityEngine.SceneManagement
             if (!File.Exists(file)) throw new FileNotFoundException("Scene '" + name + "' couldn't be loaded: no layout", file);
             foreach (var r in Engine.Roots.ToList()) if (!r._dontDestroy) Engine.DestroyNow(r);
             _active = name;
-            Time.LevelLoaded();
             foreach (var root in Layout.LoadScene(file))
             {
                 root._inScene = true;

@@ -208,7 +208,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public class CustomYieldInstruction : YieldInstruction { public virtual bool keepWaiting => false; }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float s) { seconds = s; } }
-    public sealed class WaitForSecondsRealtime : YieldInstruction { internal readonly float seconds; public WaitForSecondsRealtime(float s) { seconds = s; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
@@ -268,7 +267,6 @@ namespace UnityEngine
                 if (cur is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.wait = cur ?? "frame";
                 if (cur is WaitForSeconds w) co.until = Time.time + w.seconds;
-                if (cur is WaitForSecondsRealtime wr) co.until = Time.realtimeSinceStartup + wr.seconds;
                 return;
             }
             co.done = true;
@@ -284,7 +282,6 @@ namespace UnityEngine
                 {
                     case WaitForEndOfFrame _: ready = endOfFrame; break;
                     case WaitForSeconds _: ready = !endOfFrame && Time.time >= co.until - 1e-5f; break;
-                    case WaitForSecondsRealtime _: ready = !endOfFrame && Time.realtimeSinceStartup >= co.until - 1e-5f; break;
                     case AsyncOperation op: ready = !endOfFrame && op.isDone; break;
                     case Coroutine other: ready = !endOfFrame && other.done; break;
                     case CustomYieldInstruction cy: ready = !endOfFrame && !cy.keepWaiting; break;
@@ -326,12 +323,9 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - _levelLoad;
-        static float _levelLoad;
         public static int frameCount { get; private set; }
         internal static void Advance(float dt) { _delta = dt; time += dt * timeScale; unscaledTime += dt; frameCount++; }
-        internal static void LevelLoaded() => _levelLoad = time;
-        internal static void Reset() { timeScale = 1; time = 0; unscaledTime = 0; frameCount = 0; _delta = 0; _levelLoad = 0; }
+        internal static void Reset() { timeScale = 1; time = 0; unscaledTime = 0; frameCount = 0; _delta = 0; }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
@@ -339,8 +333,5 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 }

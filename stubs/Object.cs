@@ -106,7 +106,6 @@ namespace UnityEngine
         public bool activeInHierarchy => _active && (_transform._parent == null || _transform._parent.gameObject.activeInHierarchy);
         internal bool InScene => _transform.root.gameObject._inScene && !_destroyed;
         internal bool Live => activeInHierarchy && InScene;
-        public bool isStatic { get; set; }
         public GameObject scene => this;
 
         public void SetActive(bool value)
@@ -158,10 +157,6 @@ namespace UnityEngine
             foreach (var b in GetComponents<MonoBehaviour>()) Engine.Call(b, method, value == null ? null : new[] { value });
         }
         public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var b in GetComponentsInChildren<MonoBehaviour>()) Engine.Call(b, method, value == null ? null : new[] { value });
-        }
 
         public static GameObject Find(string path)
         {
@@ -176,9 +171,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.SceneObjects(false).OfType<GameObject>().Where(g => g.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -207,7 +199,6 @@ namespace UnityEngine
             get => m_Enabled;
             set { if (m_Enabled == value) return; m_Enabled = value; if (_gameObject != null) Engine.Refresh(_gameObject, this); }
         }
-        public bool isActiveAndEnabled => m_Enabled && _gameObject != null && _gameObject.Live;
     }
 
     public class Transform : Component, IEnumerable
@@ -226,7 +217,6 @@ namespace UnityEngine
         public int GetSiblingIndex() => _parent == null ? 0 : _parent._children.IndexOf(this);
         public void SetSiblingIndex(int i) { if (_parent == null) return; _parent._children.Remove(this); _parent._children.Insert(Mathf.Clamp(i, 0, _parent._children.Count), this); }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -258,8 +248,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 
         public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
         public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
@@ -293,9 +281,6 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(_localRotation) * (w - _localPosition);
             return new Vector3(Div(v.x, _localScale.x), Div(v.y, _localScale.y), Div(v.z, _localScale.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public void Translate(Vector3 v, Space space = Space.Self) => position += space == Space.Self ? rotation * v : v;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void Rotate(Vector3 eulers, Space space = Space.Self)
         {
             var q = Quaternion.Euler(eulers);
@@ -303,7 +288,6 @@ namespace UnityEngine
         }
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void Rotate(Vector3 axis, float angle) => _localRotation = _localRotation * Quaternion.AngleAxis(angle, axis);
-        public void LookAt(Vector3 target) { }
     }
 
     public class RectTransform : Transform

@@ -26,7 +26,6 @@ namespace UnityEngine
         {
             if (mode == ForceMode2D.Impulse) velocity += force / mass; else _force += force;
         }
-        public void MovePosition(Vector2 p) => transform.position = new Vector3(p.x, p.y, transform.position.z);
     }
 
     public abstract class Collider2D : Behaviour

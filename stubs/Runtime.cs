@@ -21,8 +21,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>(), _down = new HashSet<KeyCode>(), _up = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; set; }
         public static int touchCount => 0;
-        public static bool anyKeyDown => _down.Count > 0;
-        public static bool anyKey => _held.Count > 0;
 
         /// <summary>The host presses a key (held until Release).</summary>
         public static void Press(KeyCode k) { if (_held.Add(k)) _down.Add(k); }
@@ -139,9 +137,6 @@ namespace UnityEngine
         public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception e) => Console.Error.WriteLine(e);
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
     }
 }

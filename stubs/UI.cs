@@ -156,7 +156,6 @@ namespace UnityEngine.UI
             get { var r = Room(); return new Vector2(r.x > 0 ? -content.anchoredPosition.x / r.x : 0, r.y > 0 ? content.anchoredPosition.y / r.y : 0); }
             set { var r = Room(); content.anchoredPosition = new Vector2(horizontal ? -value.x * r.x : content.anchoredPosition.x, vertical ? value.y * r.y : content.anchoredPosition.y); onValueChanged.Invoke(normalizedPosition); }
         }
-        public float horizontalNormalizedPosition { get => normalizedPosition.x; set => normalizedPosition = new Vector2(value, normalizedPosition.y); }
 
         /// <summary>The host drags by (dx, dy) pixels.</summary>
         public void Drag(Vector2 delta)
@@ -228,12 +227,6 @@ namespace UnityEngine
             Vector3 c = transform.position;
             float unitsPerPixel = orthographicSize * 2 / Screen.height;
             return new Vector3((p.x - c.x) / unitsPerPixel + Screen.width / 2f, (p.y - c.y) / unitsPerPixel + Screen.height / 2f, p.z - c.z);
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 s)
-        {
-            Vector3 c = transform.position;
-            float unitsPerPixel = orthographicSize * 2 / Screen.height;
-            return new Vector3((s.x - Screen.width / 2f) * unitsPerPixel + c.x, (s.y - Screen.height / 2f) * unitsPerPixel + c.y, s.z + c.z);
         }
     }
 }
