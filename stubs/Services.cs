@@ -3,7 +3,7 @@
 //   that the ad was shown to its end, "exit" answers ExitResult; each answer reaches the GameObject named
 //   SDKManager the next frame, as UnitySendMessage would. Only a test's own call may change an answer.
 // - Social (sign-in and leaderboard): Authenticate answers false (no account here), ReportScore keeps the
-//   score, ShowLeaderboardUI prints the kept scores.
+//   score and answers the sign-in state, ShowLeaderboardUI prints the kept scores.
 // - Analytics.CustomEvent logs the event.
 using System;
 using System.Collections.Generic;
@@ -64,7 +64,7 @@ namespace UnityEngine
         {
             if (!Scores.TryGetValue(board, out var list)) Scores[board] = list = new List<long>();
             list.Add(score);
-            callback?.Invoke(true);
+            callback?.Invoke(localUser.authenticated);
         }
         public static void ShowLeaderboardUI()
         {

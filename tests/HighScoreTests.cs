@@ -31,7 +31,8 @@ public class HighScoreTests
         Game.Wait(0.1f);
         Assert.Equal("50000", Shown("Rank1/Value1"));
         Assert.Equal("250", Shown("Rank1/Value2"));
-        Assert.Equal("250", Shown("CoinButton/Text"));
+        Assert.Equal("100", Shown("Rank2/Value2"));
+        Assert.Equal("650", Shown("CoinButton/Text"));
 
         Game.Click(Panel + "/Test");
         Game.Click(Panel + "/Test");
@@ -60,19 +61,19 @@ public class HighScoreTests
         Game.ToHome();
         Game.Click("Canvas/HomeUI/HighScoreButton");
         Game.Wait(0.1f);
-        Assert.Equal("600", Shown("CoinButton/Text"));
+        Assert.Equal("900", Shown("CoinButton/Text"));
 
         AndroidJavaObject.AdAnswer = "1";
         Game.Click(Panel + "/CoinButton");
         Game.Wait(1.1f);
         Assert.Equal(10, UserManager.instance.coin);
-        Assert.Equal("600", Shown("CoinButton/Text"));
+        Assert.Equal("900", Shown("CoinButton/Text"));
 
         AndroidJavaObject.AdAnswer = "0";
         Game.Click(Panel + "/CoinButton");
         Game.Wait(0.1f);
-        Assert.Equal(610, UserManager.instance.coin);
-        Assert.Equal(610, PlayerPrefs.GetInt("coin"));
+        Assert.Equal(910, UserManager.instance.coin);
+        Assert.Equal(910, PlayerPrefs.GetInt("coin"));
         Assert.Equal("0", Shown("CoinButton/Text"));
         Assert.Equal("0", Shown("Rank1/Value2"));
     }
@@ -136,7 +137,7 @@ public class HighScoreTests
         UserManager.instance.LoadHighScore();
         Assert.Equal(1000, UserManager.instance.CalcCoinFromHangUp(0));
         Assert.Equal(100, UserManager.instance.CalcCoinFromHangUp(1));
-        Assert.Equal(0, UserManager.instance.CalcCoinFromHangUp(2));
+        Assert.Equal(100, UserManager.instance.CalcCoinFromHangUp(2)); // an empty slot ("0:0") earns the floor
     }
 
     [Fact]
@@ -145,11 +146,11 @@ public class HighScoreTests
         Saved((50000, 18000), (20000, 9000));
         var user = UserManager.instance;
         user.LoadHighScore();
-        Assert.Equal(600, user.TakeAllCoinFromHangUp());
-        Assert.Equal(600, user.coin);
+        Assert.Equal(900, user.TakeAllCoinFromHangUp());
+        Assert.Equal(900, user.coin);
         Assert.Equal(0, user.CalcAllCoinFromHangUp());
         Assert.Equal(0, user.TakeAllCoinFromHangUp());
-        Assert.Equal(600, user.coin);
+        Assert.Equal(900, user.coin);
         int now = GameRule.Now();
         Assert.InRange(int.Parse(PlayerPrefs.GetString("highscore").Split(',')[1].Split(':')[1]), now - 2, now);
     }

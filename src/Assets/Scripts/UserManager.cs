@@ -389,7 +389,7 @@ public class UserManager {
 	public int CalcCoinFromHangUp(int index)
 	{
 		int coin = 0;
-		if (index < _highScores.Count && _highScores [index][0] > 0) { //空位没有收益
+		if (index < _highScores.Count) {
 			int time = GameRule.Now() - _highScores [index][1];
 			int maxscore = GameRule.GetMaxScoreToCoin (_highScores [index][0]);
 			int maxSeconds = GameRule.GetMaxScondsForHangUp ();
