@@ -45,11 +45,17 @@ static class Program
 
     static KeyCode Key(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
 
-    /// <summary>Runs frames of 1/60 s for that many seconds (one frame at least).</summary>
+    /// <summary>Runs frames of 1/60 s for that many seconds (one frame at least), kept to the wall clock as a host's frames are.</summary>
     static void Run(float seconds)
     {
         int frames = Math.Max(1, (int)Math.Round(seconds * 60));
-        for (int i = 0; i < frames && !_quit; i++) Engine.Step();
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 0; i < frames && !_quit; i++)
+        {
+            Engine.Step();
+            long ahead = (i + 1) * 1000L / 60 - clock.ElapsedMilliseconds;
+            if (ahead > 0) System.Threading.Thread.Sleep((int)ahead);
+        }
     }
 
     static void Click(string path)

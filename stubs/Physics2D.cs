@@ -116,15 +116,16 @@ namespace UnityEngine
                 rb._force = Vector2.zero;
                 t.position = before + (Vector3)(rb.velocity * dt);
                 if (rb.isKinematic || rb.velocity.y > 0) continue;
-                // land on a solid collider that the body's solid collider was above before this step
+                // land on a solid collider whose top the centre of the body's solid collider was above before this
+                // step, pushing an overlapping body back out as Unity does
                 foreach (var own in rb.GetComponentsInChildren<Collider2D>().Where(c => !c.isTrigger && c.enabled))
                 {
                     float lift = t.position.y - before.y;
                     foreach (var o in colliders)
                     {
                         if (o.isTrigger || o._destroyed || o.attachedRigidbody == rb || !own.Overlaps(o)) continue;
-                        var (a0, _) = own.Box(); var (_, b1) = o.Box();
-                        if (a0.y - lift + 1e-4f < b1.y) continue;
+                        var (a0, a1) = own.Box(); var (_, b1) = o.Box();
+                        if ((a0.y + a1.y) / 2 - lift < b1.y) continue;
                         t.position += new Vector3(0, b1.y - a0.y, 0);
                         rb.velocity = new Vector2(rb.velocity.x, 0);
                         break;

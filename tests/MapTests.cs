@@ -10,6 +10,7 @@ public class MapTests
 
     const string Map = "Canvas/HomeUI/ChooseLevel";
     const string Page1 = Map + "/Scroll/Content/Page1", Page2 = Map + "/Scroll/Content/Page2";
+    const string Playing = "Canvas/UI/GamePanel/GamePlaying/";
 
     static string Scene => SceneManager.GetActiveScene().name;
     static int Strength => PlayerPrefs.GetInt("Strength");
@@ -54,6 +55,11 @@ public class MapTests
     {
         ClearOfTheStrengthClock();
         OpenMap();
+        EnterMission(n);
+    }
+
+    static void EnterMission(int n)
+    {
         Game.Click((n <= 10 ? Page1 : Page2) + "/" + n);
         Game.Click(Map + "/ChooseRoleInMap/Role0");
         Game.Wait(1.5f);
@@ -136,13 +142,31 @@ public class MapTests
     }
 
     [Fact]
-    public void AnOpenMissionCostsOneStrengthThroughTheRoleChoiceAndLoadsItsLevel()
+    public void AnOpenMissionCostsOneStrengthThroughTheRoleChoiceAndLoadsItsLevelAtLevelOne()
     {
-        PlayMission(1);
+        ClearOfTheStrengthClock();
+        OpenMap();
+        var manager = MonoSingleton<GameManager>.Instance();
+        (manager.gameHardDegree, manager.killMonsterCount, manager.maxComboCount) = (3, 5, 2); // as an endless run left them
+        EnterMission(1);
         Assert.Equal(9, Strength);
-        Assert.True(MonoSingleton<GameManager>.Instance().isFromMap);
+        Assert.True(manager.isFromMap);
         Assert.NotNull(BGControl.Instance);
         Assert.True(Game.Shown("LevelItem(Clone)/Canvas/UI"));
+        Assert.Equal("1", Game.Find<Text>(Playing + "Level/Value").text);
+        Assert.Equal((1, 0, 0), (manager.gameHardDegree, manager.killMonsterCount, manager.maxComboCount));
+    }
+
+    [Fact]
+    public void TheHpBarOfAMapBossShowsOnceItIsAwake()
+    {
+        PlayerPrefs.SetInt("Level4", 1);
+        PlayMission(5);
+        var boss = Object.FindObjectsOfType<Monster>().Single(m => m.isBoss);
+        Assert.Equal(Vector3.zero, Game.Find<Transform>(Playing + "Boss").localScale);
+        for (int i = 0; i < 300 && !boss.enabled; i++) Engine.Step();
+        Assert.True(boss.enabled, "the forward trigger wakes the boss");
+        Assert.Equal(Vector3.one, Game.Find<Transform>(Playing + "Boss").localScale);
     }
 
     [Fact]

@@ -40,12 +40,12 @@ public class RunTests
         Assert.True(done(), what);
     }
 
-    /// <summary>Home, Start, the first role: the run, once the role's intro is over.</summary>
-    static void StartRun(string button = "Start")
+    /// <summary>Home, Start, a role (the first unless said): the run, once the role's intro is over.</summary>
+    static void StartRun(string button = "Start", int role = 0)
     {
         Game.ToHome();
         Game.Click("Canvas/MainUI/Root/" + button);
-        Game.Click("Canvas/ChooseRole/Role0");
+        Game.Click("Canvas/ChooseRole/Role" + role);
         Until(() => Scene == "GameScene" && Manager.IsGameOn, 4, "the run starts");
         Until(() => Role.isInGround(), 1, "the role lands on the road");
     }
@@ -287,6 +287,19 @@ public class RunTests
     }
 
     [Fact]
+    public void TheSkillThatGrowsNLDSOnTheGroundKeepsItOnTheGround()
+    {
+        PlayerPrefs.SetInt("unlock_NLDS", 1);
+        StartRun(role: 3);
+        NoWaves();
+        Key(KeyCode.Q);
+        Assert.Equal(0.8f, Role.transform.localScale.x);
+        Game.Wait(1);
+        Assert.True(Role.isInGround());
+        Assert.True(Manager.IsGameOn);
+    }
+
+    [Fact]
     public void TreadingMonstersInTheAirCountsCombos()
     {
         StartRun();
@@ -332,6 +345,7 @@ public class RunTests
         Spawn<Props>("Prefabs/Props/HpAdd", -4);
         Until(() => Role.curHp > hurt, 1, "the HP prop heals 20%");
         Assert.Equal(Mathf.Min(100, hurt * 1.2f), Role.curHp, 3);
+        Assert.Equal(Role.curHp + "/100", Text(Playing + "Hp/Value"));
 
         Spawn<Props>("Prefabs/Props/Magnet", -4);
         Until(() => Game.Shown("Role0(Clone)/MagnetTrigger"), 1, "the magnet is on");

@@ -15,6 +15,7 @@ public class ForwardTrigger : MonoBehaviour
             if(monster != null && monster.isBoss)
             {
                 monster.InitBoss();
+                GameManager.Instance().controller.GetMainGame().RefreshBossInfo(true);
 
                 StartCoroutine(GiftCreater.Instance.RandomGift());
            }

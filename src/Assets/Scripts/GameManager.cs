@@ -184,7 +184,7 @@ public class GameManager : MonoSingleton<GameManager>
     {
         if (refreshStrengthTime < 1)
         {
-            refreshStrengthTime += Time.deltaTime;
+            refreshStrengthTime += Time.unscaledDeltaTime;
         }
         else
         {

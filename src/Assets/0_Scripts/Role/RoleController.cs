@@ -490,6 +490,7 @@ public class RoleController : BaseEntity
             curHp = Hp;
         }
         selfHpImage.fillAmount = curHp / Hp;
+        mainGame.SetHp(curHp, Hp);
         ResetHpStatus();
         recoverEffect.Play();
     }

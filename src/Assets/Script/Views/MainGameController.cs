@@ -29,6 +29,13 @@ public class MainGameController
         _manager.InvincibleSpeedCoeficent = 0;
         GoldIcon.goldRadio = 1;
         Time.timeScale = _manager.gameTimeScale;
+        if (_manager.isFromMap)
+        {
+            //地图关卡从第1级开始，击杀与最高连踩清零（无尽模式由MainUI与MonsterCreator重置）
+            _manager.gameHardDegree = 1;
+            _manager.killMonsterCount = 0;
+            _manager.maxComboCount = 0;
+        }
         //开场动画结束前按钮不可用
         SetMainBtnEnabe(false);
     }
@@ -112,14 +119,13 @@ public class MainGameController
     }
 
     /// <summary>
-    /// Boss死亡：难度与速度提升，MonsterCreator随后开始下一波
+    /// Boss死亡：难度提升，MonsterCreator随后开始下一波
     /// </summary>
     public void BossDead(Vector3 position)
     {
         currentMonster = null;
         _manager.gameHardDegree++;
         _manager.bossCircleIndex++;
-        _manager.gameCurrnetSpeed = Mathf.Min(_manager.gameMaxSpeed, _manager.gameCurrnetSpeed + _manager.levelAddParameter1);
         _mainGame.currentLevel.text = _manager.gameHardDegree.ToString();
         _mainGame.RefreshBossInfo(false);
     }
