@@ -114,12 +114,25 @@ public class RunTests
         Assert.Equal("3", Text(Playing + "Level/Value"));
         Assert.Equal(3, Manager.gameHardDegree);
         Assert.Equal(7, Creator.levelMonsterCount);
+
+        // the factory's entities scale once from their own HP and damage, two levels up
+        Until(() => UnityEngine.Object.FindObjectOfType<Monster>() != null, 4, "the wave's first monster");
+        Game.Wait(0.1f);
+        var tank = UnityEngine.Object.FindObjectOfType<Tank>();
+        Assert.Equal(300 + 2 * 10, tank.Hp);
+        Assert.Equal(50 + 2 * 5, tank.damage);
+        var monster = UnityEngine.Object.FindObjectOfType<Monster>();
+        Assert.Equal(250 + 2 * 10, monster.Hp);
+        Assert.Equal(50 + 2 * 5, monster.damage);
     }
 
     [Fact]
     public void TheRunFightsJumpsUsesTheSkillPausesAndExitsHome()
     {
+        PlayerPrefs.SetInt("gold", 7);
         StartRun();
+        Key(KeyCode.Escape);
+        Assert.Equal(7, PlayerPrefs.GetInt("gold"));
         Input.Press(KeyCode.A);
         Game.Wait(0.5f);
         Key(KeyCode.L);
@@ -352,6 +365,14 @@ public class RunTests
         Assert.True(Game.Find<Image>(Playing + "Img_Magnet").fillAmount > 0.9f);
         Until(() => !Game.Shown("Role0(Clone)/MagnetTrigger"), 4, "the magnet wears off");
 
+        Spawn<Props>("Prefabs/Props/DoubleGold", -4);
+        Until(() => GoldIcon.goldRadio == 2, 1, "double gold");
+        Game.Wait(1);
+        Spawn<Props>("Prefabs/Props/DoubleGold", -4);
+        Game.Wait(2);
+        Assert.Equal(2, GoldIcon.goldRadio);
+        Until(() => GoldIcon.goldRadio == 1, 1, "the second double gold wears off 8 s after it was picked up");
+
         Spawn<Props>("Prefabs/Props/Invincible", -4);
         Until(() => Role.isInvincible, 1, "invincible");
         Assert.Equal(Manager.invincibleTime, Time.timeScale);
@@ -366,8 +387,13 @@ public class RunTests
         Assert.True(Game.Shown("Role0(Clone)/IonGun"));
         Assert.False(Game.Shown("Role0(Clone)/BaseGun"));
         Assert.True(Role.isChangeGun);
+        var monster = Spawn<Monster>("Prefabs/Monsters/Monster1", Role.transform.position.x + 4);
         Key(KeyCode.A);
         Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<AccelerateBullet>());
+        Until(() => monster.xuanyunAnimator.gameObject.activeInHierarchy, 1, "the ion gun's shot stuns the monster");
+        Game.Wait(0.1f);
+        Assert.True(monster.xuanyunAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime > 0);
+        Until(() => !monster.xuanyunAnimator.gameObject.activeInHierarchy, 1, "the stun ends");
         Key(KeyCode.Alpha3);
         Key(KeyCode.A);
         Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<BulletParabola>());

@@ -80,7 +80,8 @@ public class BaseEntity : MonoBehaviour
 
     public static int entityStaticId;
 
-    private float defaultHp = 0; 
+    protected float defaultHp = 0; 
+    protected float defaultDamage = 0;
     private float lastHp = 0;
     protected float goldConvertNum = 10;
     /// <summary>
@@ -399,6 +400,7 @@ public class BaseEntity : MonoBehaviour
 
         boxCollider = transform.GetComponent<BoxCollider2D>();
         if (defaultHp == 0) defaultHp = Hp;
+        if (defaultDamage == 0) defaultDamage = damage;
 
         entityId = entityStaticId++;
 
@@ -420,10 +422,10 @@ public class BaseEntity : MonoBehaviour
 
     public virtual void RefreshEntityBaseInfo()
     {
-        Hp = Mathf.Floor(Hp + (manager.gameHardDegree - 1) * hpCoefficient);
+        Hp = Mathf.Floor(defaultHp + (manager.gameHardDegree - 1) * hpCoefficient);
         curHp = Hp;
         lastHp = curHp;
         score = Mathf.Floor(Hp / 10f);
-        damage = Mathf.Floor(damage + (manager.gameHardDegree - 1) * (damage / damageCoefficient));
+        damage = Mathf.Floor(defaultDamage + (manager.gameHardDegree - 1) * (defaultDamage / damageCoefficient));
     }
 }

@@ -29,9 +29,9 @@ public class GoldIcon : MonoBehaviour
         if (curMoveTime > 0)
         {
             curMoveTime -= Time.deltaTime;
-            _startPos = transform.position;
             return;
         }
+        if (_runTime == 0) _startPos = transform.position;
         Transform target = GetTarget();
         _runTime += Time.deltaTime;
         float percent = moveToTargetPosTime > 0 ? Mathf.Clamp01(_runTime / moveToTargetPosTime) : 1;

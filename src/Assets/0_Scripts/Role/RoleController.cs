@@ -224,6 +224,7 @@ public class RoleController : BaseEntity
     {
         totalDoubleTime = time;
         curDoubleTime = time;
+        StopCoroutine("DoubleGoldEffect");
         StartCoroutine("DoubleGoldEffect");
     }
 
@@ -798,7 +799,7 @@ public class RoleController : BaseEntity
 
     private void OnCollisionEnter2D(Collision2D coll)
     {
-        if (comboCount != 0 || (!_isInGround && coll.gameObject.CompareTag(Tags.Ground)))
+        if ((comboCount != 0 && !coll.gameObject.CompareTag("DeadLine")) || (!_isInGround && coll.gameObject.CompareTag(Tags.Ground)))
         {
             if (!CheckGround())
             {

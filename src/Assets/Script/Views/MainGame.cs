@@ -100,7 +100,7 @@ public class MainGame : BaseLayer
         if (manager.IsGameOn)
         {
             OnAttackUp();
-            StartCoroutine("PauseGame");
+            PauseGame();
         }
         lastDiamondNum = UserManager.instance.coin;
         lastTimeScale = Time.timeScale;
@@ -526,11 +526,13 @@ public class MainGame : BaseLayer
             GameGoOnClick();
         }
 
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             UnityEngine.Debug.Log("***********************清除数据**********************************");
             PlayerPrefs.DeleteAll();
         }
+#endif
 
         if (manager.IsGameOn)
         {

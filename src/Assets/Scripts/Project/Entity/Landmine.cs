@@ -18,7 +18,7 @@ public class Landmine : BaseEntity {
         if (other.gameObject.CompareTag(Common.Tags.Border))
         {
             bool isRemove = false;
-            if (other.gameObject.name.Equals("Left") && isColliderLeft)
+            if (other.gameObject.name.Equals("Left"))
             {
                 isRemove = isColliderLeft;
             }

@@ -60,10 +60,10 @@ public class Monster : BaseEntity
 
     public override void RefreshEntityBaseInfo()
     {
-        Hp = Mathf.Floor(Hp + (manager.gameHardDegree - 1) * hpCoefficient);
+        Hp = Mathf.Floor(defaultHp + (manager.gameHardDegree - 1) * hpCoefficient);
         curHp = Hp;
         score = Mathf.Floor(Hp / 10f);
-        damage = Mathf.Floor(damage + (manager.gameHardDegree - 1) * (damage / damageCoefficient));
+        damage = Mathf.Floor(defaultDamage + (manager.gameHardDegree - 1) * (defaultDamage / damageCoefficient));
     }
 
     public override void GameRefresh(float dt)
@@ -104,6 +104,7 @@ public class Monster : BaseEntity
             if (xuanyunAnimator != null)
             {
                 xuanyunAnimator.gameObject.SetActive(true);
+                xuanyunAnimator.enabled = true;
                 xuanyunAnimator.Play(0);
             }
             if (currentXuanYunTimeLeft > 0)
@@ -332,7 +333,7 @@ public class Monster : BaseEntity
         {
             bool isTrigger = false;
 
-            if (other.gameObject.name.Equals("Left") && isColliderLeft == true)
+            if (other.gameObject.name.Equals("Left"))
             {
                 isTrigger = isColliderLeft;
             }
