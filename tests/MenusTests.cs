@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Home menus, shops and dialogs (jobs 4-9 and the role unlock of job 10).</summary>
+/// <summary>Home menus, shops and dialogs, and unlocking a role in ChooseRole.</summary>
 public class MenusTests
 {
     public MenusTests() { Game.Fresh(); }
@@ -25,7 +25,7 @@ public class MenusTests
 
     class Receiver : EventReceiver.IEventReceiver { public int count; }
 
-    // ---------- 4. free award ----------
+    // ---------- free award ----------
     [Fact]
     public void FreeAwardShowsTheAdThenCountsUpDiamondsAndGold()
     {
@@ -60,7 +60,7 @@ public class MenusTests
         Assert.Equal(5, PlayerPrefs.GetInt("gold"));
     }
 
-    // ---------- 5. role upgrade ----------
+    // ---------- role upgrade ----------
     [Fact]
     public void UpgradeScreenLevelsUpAndUnlocksRolesWithCoins()
     {
@@ -129,7 +129,7 @@ public class MenusTests
         Assert.Equal("+20", Text(Upgrade + "DetailPanel/Hp1"));
     }
 
-    // ---------- 6. level-up panel ----------
+    // ---------- level-up panel ----------
     [Fact]
     public void LevelUpPanelBuysLevelsWithCoinsAndOpensGetCoinWhenShort()
     {
@@ -159,7 +159,7 @@ public class MenusTests
         Assert.False(Game.Shown("Canvas/HomeUI/LevelUp"));
     }
 
-    // ---------- 7. prop shop ----------
+    // ---------- prop shop ----------
     [Fact]
     public void PropShopUpgradesPropsWithGoldUpToTheMaxLevel()
     {
@@ -204,7 +204,7 @@ public class MenusTests
         Assert.False(Game.Shown("Canvas/DlgAlert(Clone)"));
     }
 
-    // ---------- 8. coin shop ----------
+    // ---------- coin shop ----------
     [Fact]
     public void CoinShopExchangesDiamondsForGoldOnlyWhenConfirmed()
     {
@@ -249,7 +249,7 @@ public class MenusTests
         Assert.Equal("30000", Text(Shop + "Coin/Value"));
     }
 
-    // ---------- 9. get-coin dialog ----------
+    // ---------- get-coin dialog ----------
     [Fact]
     public void GetCoinDialogWatchesAnAdGoesToTheShopAndClosesWithRefreshRevive()
     {
@@ -289,7 +289,7 @@ public class MenusTests
         Assert.Equal(0, PlayerPrefs.GetInt("coin"));
     }
 
-    // ---------- 10. unlocking a role in ChooseRole ----------
+    // ---------- unlocking a role in ChooseRole ----------
     [Fact]
     public void ChooseRoleUnlocksWithEnoughCoinsElseOpensGetCoin()
     {

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The endless run (jobs 10-12), then the rules it rests on.</summary>
+/// <summary>The endless run from the role choice to the result, then the rules it rests on.</summary>
 public class RunTests
 {
     const string Playing = "Canvas/UI/GamePanel/GamePlaying/";
@@ -81,7 +81,7 @@ public class RunTests
         Until(() => Role.comboObjectList.Count > 0, 1, "the role is on the monster's head");
     }
 
-    // ---------- jobs ----------
+    // ---------- the run ----------
 
     [Fact]
     public void ChoosingARoleLoadsTheRunWhichStartsAfterTheRoleIntro()
