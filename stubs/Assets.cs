@@ -1,7 +1,8 @@
 // Stand-in for Unity's assets and scenes: Resources.Load over src/Assets/Resources (layouts, text, blank
-// sprites, WAV clips, video clip lengths), SceneManager over src/Assets/Scenes layouts, ScriptableObject,
-// AudioSource (plays for its clip's length) and VideoPlayer (loopPointReached at its clip's end).
+// sprites, WAV clips, MP4 video clips read for their length), SceneManager over src/Assets/Scenes layouts,
+// ScriptableObject, AudioSource (plays for its clip's length) and VideoPlayer (loopPointReached at its clip's end).
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -107,7 +108,7 @@ namespace UnityEngine
             else if (File.Exists(b + ".png")) o = new Sprite();
             else if (File.Exists(b + ".wav")) o = AudioClip.FromWav(Path.GetFileName(path), File.ReadAllBytes(b + ".wav"));
             else if (File.Exists(b + ".controller")) o = RuntimeAnimatorController.Parse(b + ".controller");
-            else if (File.Exists(b + ".video")) o = new Video.VideoClip { length = float.Parse(File.ReadAllText(b + ".video").Trim(), System.Globalization.CultureInfo.InvariantCulture) };
+            else if (File.Exists(b + ".mp4")) o = Video.VideoClip.FromMp4(File.ReadAllBytes(b + ".mp4"));
             else return null;
             o.name = Path.GetFileName(path);
             Paths.AddOrUpdate(o, path);
@@ -196,6 +197,16 @@ namespace UnityEngine.Video
     public class VideoClip : Object
     {
         public double length { get; internal set; }
+
+        internal static VideoClip FromMp4(byte[] data)
+        {
+            // The movie header box ("mvhd"): time scale and duration, the duration 64-bit in version 1.
+            int i = System.Text.Encoding.ASCII.GetString(data).IndexOf("mvhd") + 4;
+            bool v1 = data[i] == 1;
+            uint scale = BinaryPrimitives.ReadUInt32BigEndian(data.AsSpan(i + (v1 ? 20 : 12)));
+            ulong duration = v1 ? BinaryPrimitives.ReadUInt64BigEndian(data.AsSpan(i + 24)) : BinaryPrimitives.ReadUInt32BigEndian(data.AsSpan(i + 16));
+            return new VideoClip { length = (double)duration / scale };
+        }
     }
 
     public class VideoPlayer : Behaviour
