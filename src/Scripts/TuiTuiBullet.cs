@@ -61,10 +61,10 @@ public class TuiTuiBullet : Bullet
                         int length = raycastHit2Ds.Length;
                         for (int i = 0; i < length; i++)
                         {
-                            GameObject gameObject = raycastHit2Ds[i].collider.gameObject;
-                            if (gameObject.CompareTag(Tags.Monster) || gameObject.CompareTag(Tags.HarmProp))
+                            GameObject hitObject = raycastHit2Ds[i].collider.gameObject;
+                            if (hitObject.CompareTag(Tags.Monster) || hitObject.CompareTag(Tags.HarmProp))
                             {
-                                BaseEntity monsterEntity = gameObject.gameObject.GetComponent<BaseEntity>();
+                                BaseEntity monsterEntity = hitObject.gameObject.GetComponent<BaseEntity>();
                                 if (monsterEntity.enableHurt)
                                 {
                                     if (monsterEntity == null)
@@ -99,18 +99,18 @@ public class TuiTuiBullet : Bullet
 
             else if (coll.gameObject.CompareTag(Tags.Monster))
             {
-                Monster m = coll.gameObject.GetComponent<Monster>();
-                if (m.isBoss)
+                Monster monster = coll.gameObject.GetComponent<Monster>();
+                if (monster.isBoss)
                 {
-                    if (m.enableHurt)
+                    if (monster.enableHurt)
                     {
                         if (isAreaAttack)
                         {
                             DoBomb();
                         }
-                        else if (m.enableHurt)
+                        else if (monster.enableHurt)
                         {
-                            m.DoHurt(damage, true);
+                            monster.DoHurt(damage, true);
                         }
 
                         if (autoDestory)
@@ -120,13 +120,13 @@ public class TuiTuiBullet : Bullet
 
                 else
                 {
-                    enemyList.Add(m);
-                    m.isActive = false;
+                    enemyList.Add(monster);
+                    monster.isActive = false;
 
-                    Vector3 pos = m.transform.position;
+                    Vector3 pos = monster.transform.position;
 
-                    m.transform.SetParent(null, false);
-                    m.transform.position = pos;
+                    monster.transform.SetParent(null, false);
+                    monster.transform.position = pos;
            
 
                     if (!isTrigger)
@@ -163,10 +163,10 @@ public class TuiTuiBullet : Bullet
             int length = raycastHit2Ds.Length;
             for (int i = 0; i < length; i++)
             {
-                GameObject gameObject = raycastHit2Ds[i].collider.gameObject;
-                if (gameObject.CompareTag(Tags.Monster) || gameObject.CompareTag(Tags.HarmProp))
+                GameObject hitObject = raycastHit2Ds[i].collider.gameObject;
+                if (hitObject.CompareTag(Tags.Monster) || hitObject.CompareTag(Tags.HarmProp))
                 {
-                    BaseEntity monsterEntity = gameObject.gameObject.GetComponent<BaseEntity>();
+                    BaseEntity monsterEntity = hitObject.gameObject.GetComponent<BaseEntity>();
                     if (monsterEntity.enableHurt)
                     {
                         monsterEntity.DoHurt(damage, true);

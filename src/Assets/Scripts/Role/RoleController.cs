@@ -287,9 +287,9 @@ public class RoleController : BaseEntity
         return Mathf.Clamp(comboCount - 2, 0, comboCount);
     }
 
-    public void SetBodySizeForJump(bool flag)
+    public void SetBodySizeForJump(bool isJumping)
     {
-        _bodyTrigger.size = new Vector2(_bodyTrigger.size.x, flag ? bodyJumpScaleY / 2 : bodyJumpScaleY);
+        _bodyTrigger.size = new Vector2(_bodyTrigger.size.x, isJumping ? bodyJumpScaleY / 2 : bodyJumpScaleY);
     }
 
     public override void DoHurtEffect()
@@ -297,26 +297,26 @@ public class RoleController : BaseEntity
         base.DoHurtEffect();
         if (isAlive)
         {
-            float hp = curHp / Hp;
-            EventDispatcher.FireEventHandler(EventMessageType.PlayerHpChange, new FloatEventParameters(hp));
+            float hpRatio = curHp / Hp;
+            EventDispatcher.FireEventHandler(EventMessageType.PlayerHpChange, new FloatEventParameters(hpRatio));
         }
 
     }
 
     public bool ComboingInRoleList(int id, float damage = 0)
     {
-        bool flag = false;
+        bool isComboing = false;
         if (damageNumDic.ContainsKey(id))
         {
             damageNumDic[id] = damage;
-            flag = true;
+            isComboing = true;
         }
-        return flag;
+        return isComboing;
     }
 
     public void RefreshCombo(float dt)
     {
-        bool flag = false;
+        bool isLethal = false;
         if (comboDelayDicAdd.Count > 0)
         {
             foreach (int i in comboDelayDicAdd.Keys)
@@ -335,11 +335,11 @@ public class RoleController : BaseEntity
                     comboDelayDic[i] -= dt;
                     if (comboDelayDic[i] <= 0)
                     {                        
-                        float num = damageNumDic[i];
-                        if ((curHp - num) <= 0)
+                        float comboDamage = damageNumDic[i];
+                        if ((curHp - comboDamage) <= 0)
                         {
-                            flag = true;
-                            DoHurt(num);
+                            isLethal = true;
+                            DoHurt(comboDamage);
                             break;
                         }
                         else
@@ -347,7 +347,7 @@ public class RoleController : BaseEntity
                             if (!comboDelayDicRemove.ContainsKey(i))
                             {                                
                                 DeleteComboObject(i);
-                                DoHurt(num);
+                                DoHurt(comboDamage);
                             }
                         }                        
                     }
@@ -358,7 +358,7 @@ public class RoleController : BaseEntity
         {
 
         }
-        if (flag)
+        if (isLethal)
         {
             DelayComboReset();
         }
@@ -483,9 +483,9 @@ public class RoleController : BaseEntity
         _magnetEffect.DoMagnetEffect(time);
     }
 
-    public void AddHp(float num)
+    public void AddHp(float percent)
     {
-        curHp += curHp * num / 100;
+        curHp += curHp * percent / 100;
         if (curHp > Hp)
         {
             curHp = Hp;
@@ -537,7 +537,7 @@ public class RoleController : BaseEntity
         }
         ComboReset();
         ColliderEffect();
-        int num = lifeCount;
+        int previousLifeCount = lifeCount;
         base.DoHurt(damage, false);
         lifeNumText.text = lifeCount.ToString();
         if (curHp >= 0)
@@ -550,7 +550,7 @@ public class RoleController : BaseEntity
                     _audioManager.PlayEffect(roleHurtMusicEffect);
                 }
             }
-            if (num == lifeCount)
+            if (previousLifeCount == lifeCount)
             {
                 StartCoroutine(DoAvoidence(doHurtAvoidenceTime));
             }
@@ -777,14 +777,14 @@ public class RoleController : BaseEntity
 
     public bool ChangeRoleStatus(RoleStatus status, bool isForce = false)
     {
-        bool flag = false;
+        bool isChanged = false;
         if (!playerStatus.Equals(status) || isForce)
         {
             playerStatus = status;
             animator.SetInteger("AniState", (int) status);
-            flag = true;
+            isChanged = true;
         }
-        return flag;
+        return isChanged;
     }
 
     public override void OnEnter()
@@ -817,21 +817,21 @@ public class RoleController : BaseEntity
     }
     private bool CheckGround()
     {
-        Vector2 vec1 = transform.TransformPoint(_selfCollider.offset);
-        Vector2 vec2 = transform.TransformPoint(_selfCollider.offset + new Vector2(_selfCollider.size.x, 0) * 0.5f);
-        Vector2 vec3 = transform.TransformPoint(_selfCollider.offset + new Vector2(-_selfCollider.size.x, 0) * 0.5f);
-        RaycastHit2D raycastHit2D = Physics2D.Raycast(vec1, Vector2.down, float.PositiveInfinity, LayerMask.GetMask("GameBorderLayer"));
-        RaycastHit2D raycastHit2D2 = Physics2D.Raycast(vec2, Vector2.down, float.PositiveInfinity, LayerMask.GetMask("GameBorderLayer"));
-        RaycastHit2D raycastHit2D3 = Physics2D.Raycast(vec3, Vector2.down, float.PositiveInfinity, LayerMask.GetMask("GameBorderLayer"));
-        if (raycastHit2D != null && raycastHit2D.normal == Vector2.up)
+        Vector2 centerOrigin = transform.TransformPoint(_selfCollider.offset);
+        Vector2 rightOrigin = transform.TransformPoint(_selfCollider.offset + new Vector2(_selfCollider.size.x, 0) * 0.5f);
+        Vector2 leftOrigin = transform.TransformPoint(_selfCollider.offset + new Vector2(-_selfCollider.size.x, 0) * 0.5f);
+        RaycastHit2D centerHit = Physics2D.Raycast(centerOrigin, Vector2.down, float.PositiveInfinity, LayerMask.GetMask("GameBorderLayer"));
+        RaycastHit2D rightHit = Physics2D.Raycast(rightOrigin, Vector2.down, float.PositiveInfinity, LayerMask.GetMask("GameBorderLayer"));
+        RaycastHit2D leftHit = Physics2D.Raycast(leftOrigin, Vector2.down, float.PositiveInfinity, LayerMask.GetMask("GameBorderLayer"));
+        if (centerHit != null && centerHit.normal == Vector2.up)
         {
             return true;
         }
-        if (raycastHit2D2 != null && raycastHit2D2.normal == Vector2.up)
+        if (rightHit != null && rightHit.normal == Vector2.up)
         {
             return true;
         }
-        if (raycastHit2D3 != null && raycastHit2D3.normal == Vector2.up)
+        if (leftHit != null && leftHit.normal == Vector2.up)
         {
             return true;
         }

@@ -30,9 +30,9 @@ public class RoleInvincible : MonoBehaviour
             if (currentTime > 0)
             {
                 currentTime -= Time.deltaTime;
-                float num = currentTime / invincibleTime;
-                _role.invincibleImage.fillAmount = num;
-                _wudiMask.fillAmount = num;        //无敌遮罩效果
+                float remainingRatio = currentTime / invincibleTime;
+                _role.invincibleImage.fillAmount = remainingRatio;
+                _wudiMask.fillAmount = remainingRatio;        //无敌遮罩效果
             }
             else
             {
