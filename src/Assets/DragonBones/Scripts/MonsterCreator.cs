@@ -83,17 +83,17 @@ public class MonsterCreator : MonoBehaviour
 		this._currentLevel = this._manager.gameHardDegree;
 		this.levelConfigData = ClassSingleton.CSingletn<DataManager>.Instance().levelDataConfig;
 		this.levelCount = this.levelConfigData["level"].Count;
-		int num = this._manager.gameHardDegree - 1;
-		int num2 = num % this.levelCount;
-		if (!this.isGameComplete && num > this._manager.gameCompleteIndex)
+		int levelIndex = this._manager.gameHardDegree - 1;
+		int configLevelIndex = levelIndex % this.levelCount;
+		if (!this.isGameComplete && levelIndex > this._manager.gameCompleteIndex)
 		{
 			this.isGameComplete = true;
 		}
 		if (this.isGameComplete)
 		{
-			num2 = this._manager.gameCompleteIndex + (num - this._manager.gameCompleteIndex) % (this.levelCount - this._manager.gameCompleteIndex);
+			configLevelIndex = this._manager.gameCompleteIndex + (levelIndex - this._manager.gameCompleteIndex) % (this.levelCount - this._manager.gameCompleteIndex);
 		}
-		this.monsterWavesInfo = this.levelConfigData["level"][num2];
+		this.monsterWavesInfo = this.levelConfigData["level"][configLevelIndex];
 		this.monsterIndex = 0;
 		this.levelMonsterCount = this.monsterWavesInfo["monsters"].Count;
 		this.currentMonsterCount = 0;
@@ -102,23 +102,23 @@ public class MonsterCreator : MonoBehaviour
 
 	public void CreateMonster()
 	{
-		GameObject gameObject = null;
-		string text = this.monsterWavesInfo["monsters"][this.monsterIndex % this.monsterWavesInfo["monsters"].Count].str;
+		GameObject monster = null;
+		string monsterName = this.monsterWavesInfo["monsters"][this.monsterIndex % this.monsterWavesInfo["monsters"].Count].str;
 		this.currentMonsterCount++;
-		if (this.isLSL || !text.Contains("教学"))
+		if (this.isLSL || !monsterName.Contains("教学"))
 		{
-			if (text.Contains("rand"))
+			if (monsterName.Contains("rand"))
 			{
-				text = this.monsterWavesInfo[text][UnityEngine.Random.Range(0, this.monsterWavesInfo[text].Count)].str;
+				monsterName = this.monsterWavesInfo[monsterName][UnityEngine.Random.Range(0, this.monsterWavesInfo[monsterName].Count)].str;
 			}
-			string str = this.levelConfigData["dict"][text]["res"].str;
-			GameObject original = Resources.Load(str) as GameObject;
-			gameObject = UnityEngine.Object.Instantiate<GameObject>(original);
-			BaseEntity component = gameObject.GetComponent<BaseEntity>();
-			if (component != null)
+			string resPath = this.levelConfigData["dict"][monsterName]["res"].str;
+			GameObject prefab = Resources.Load(resPath) as GameObject;
+			monster = UnityEngine.Object.Instantiate<GameObject>(prefab);
+			BaseEntity entity = monster.GetComponent<BaseEntity>();
+			if (entity != null)
 			{
-				component.monstorCreator = this;
-				component.InitData();
+				entity.monstorCreator = this;
+				entity.InitData();
 			}
 			if (!this.isBossAppear && this.currentMonsterCount % this.levelMonsterCount == 0)
 			{
@@ -130,12 +130,12 @@ public class MonsterCreator : MonoBehaviour
 				this.timeLapses = this.monsterWavesInfo["times"][this.monsterIndex % this.monsterWavesInfo["monsters"].Count].n;
 			}
 		}
-		if (gameObject != null)
+		if (monster != null)
 		{
-			gameObject.transform.SetParent(this._road, false);
-			Vector3 position = gameObject.transform.position;
+			monster.transform.SetParent(this._road, false);
+			Vector3 position = monster.transform.position;
 			position.x = this.monsterBornPos.position.x;
-			gameObject.transform.position = position;
+			monster.transform.position = position;
 		}
 		this.monsterIndex++;
 		this.curMonsterCount++;
@@ -169,15 +169,15 @@ public class MonsterCreator : MonoBehaviour
 					this.getGunMonsterCount++;
 					if (this.getGunMonsterCount % 15 == 0 && this.goodProps != null && this.goodProps.Length > 0)
 					{
-						int num = UnityEngine.Random.Range(0, this.goodProps.Length);
-						GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.goodProps[num]);
-						Vector3 position = gameObject.transform.position;
-						gameObject.transform.SetParent(null, false);
-						gameObject.transform.position = position;
-						Box component = gameObject.GetComponent<Box>();
-						if (component)
+						int propIndex = UnityEngine.Random.Range(0, this.goodProps.Length);
+						GameObject prop = UnityEngine.Object.Instantiate<GameObject>(this.goodProps[propIndex]);
+						Vector3 position = prop.transform.position;
+						prop.transform.SetParent(null, false);
+						prop.transform.position = position;
+						Box box = prop.GetComponent<Box>();
+						if (box)
 						{
-							component.gunIndex = num + 1;
+							box.gunIndex = propIndex + 1;
 						}
 					}
 					if (this.getGunMonsterCount % 50 == 0)

@@ -5,7 +5,7 @@ public class Car : BaseEntity {
     public bool autoChangeImage;
     BoxCollider2D _topTrigger;
 
-    string name;
+    string spriteName;
     public bool enableBroken;
     int brokenNum;
 
@@ -18,7 +18,7 @@ public class Car : BaseEntity {
         if (enableBroken)
         {
             render = transform.GetComponent<SpriteRenderer>();
-            name = render.sprite.name;
+            spriteName = render.sprite.name;
         }
     }
 
@@ -88,12 +88,12 @@ public class Car : BaseEntity {
             }
             else if (brokenNum == 1 && curHp <= Hp / 3)
             {
-                var obj = Resources.Load("Prefabs/Sprites/" + name + "_b1") as GameObject;
+                var obj = Resources.Load("Prefabs/Sprites/" + spriteName + "_b1") as GameObject;
                 render.sprite = obj.GetComponent<SpriteRenderer>().sprite;
             }
             else if (brokenNum == 0 && curHp <= Hp * 2 / 3)
             {
-                var obj = Resources.Load("Prefabs/Sprites/" + name + "_b0") as GameObject;
+                var obj = Resources.Load("Prefabs/Sprites/" + spriteName + "_b0") as GameObject;
                 render.sprite = obj.GetComponent<SpriteRenderer>().sprite;
                 brokenNum++;
             }

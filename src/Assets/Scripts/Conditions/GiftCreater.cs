@@ -67,9 +67,9 @@ public class GiftCreater : MonoBehaviour {
     /// <param name="index"></param>
     void ToolGift(int index)
     {
-        var t_c = GameObject.Instantiate(toolGifts[index]);
-        t_c.transform.SetParent(this.transform.parent,false);
-        t_c.transform.position = this.transform.position;
+        var gift = GameObject.Instantiate(toolGifts[index]);
+        gift.transform.SetParent(this.transform.parent,false);
+        gift.transform.position = this.transform.position;
     }
 
     public IEnumerator RandomGift()

@@ -85,8 +85,8 @@ public class TextEffect : MonoBehaviour {
     /// <param name="value"></param>
     public void BetweenColorByCor(Text obj, float from, float to, float value)
     {
-        float cc = from * percent + to * (1 - percent);
-        obj.color = new Color32(255, 0, 0, (byte)(cc));
+        float alpha = from * percent + to * (1 - percent);
+        obj.color = new Color32(255, 0, 0, (byte)(alpha));
     }
 
 

@@ -6,7 +6,7 @@ public class HarmObject : BaseEntity
 {
     public bool enableBroken;
 
-    protected string name;
+    protected string spriteName;
 
     public AudioClip deadMusicEffect;
 
@@ -27,7 +27,7 @@ public class HarmObject : BaseEntity
         if (enableBroken)
         {
             render = transform.GetComponent<SpriteRenderer>();
-            name = render.sprite.name;
+            spriteName = render.sprite.name;
         }
     }
 
@@ -113,20 +113,20 @@ public class HarmObject : BaseEntity
         {
             if (curHp <= 0)
             {
-                GameObject gameObject = (GameObject)GameManager.Instance().ProduceEntity(Common.EntityType.PropBroken);
-                gameObject.transform.SetParent(GameObject.Find("BackGround/Road").transform, false);
-                gameObject.transform.position = transform.position;
+                GameObject propBroken = GameManager.Instance().ProduceEntity(Common.EntityType.PropBroken);
+                propBroken.transform.SetParent(GameObject.Find("BackGround/Road").transform, false);
+                propBroken.transform.position = transform.position;
                 DoDestory();
             }
             else if (curHp <= Hp / 3)
             {
 
-                GameObject com = Resources.Load("Prefabs/Sprites/" + name + "_b1") as GameObject;
+                GameObject com = Resources.Load("Prefabs/Sprites/" + spriteName + "_b1") as GameObject;
                 render.sprite = com.GetComponent<SpriteRenderer>().sprite;
             }
             else if (curHp <= 2 * Hp / 3)
             {
-                GameObject com = Resources.Load("Prefabs/Sprites/" + name + "_b0") as GameObject;
+                GameObject com = Resources.Load("Prefabs/Sprites/" + spriteName + "_b0") as GameObject;
                 render.sprite = com.GetComponent<SpriteRenderer>().sprite;
             }
         }
@@ -134,9 +134,9 @@ public class HarmObject : BaseEntity
         {
             if (curHp <= 0)
             {
-                GameObject gameObject = (GameObject)GameManager.Instance().ProduceEntity(Common.EntityType.PropBroken);
-                gameObject.transform.SetParent(GameObject.Find("BackGround/Road").transform, false);
-                gameObject.transform.position = transform.position;
+                GameObject propBroken = GameManager.Instance().ProduceEntity(Common.EntityType.PropBroken);
+                propBroken.transform.SetParent(GameObject.Find("BackGround/Road").transform, false);
+                propBroken.transform.position = transform.position;
             }
         }
     }

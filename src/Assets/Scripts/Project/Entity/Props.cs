@@ -10,9 +10,9 @@ public class Props : PropRoot
     public void OnBombTrigger()
     {
         //生成爆炸效果
-        GameObject gameObject = (GameObject)GameManager.Instance().ProduceEntity(Common.EntityType.CatchProps);
-        gameObject.transform.SetParent(GameObject.Find("BackGround/Road").transform, false);
-        gameObject.transform.position = transform.position;
+        GameObject catchEffect = GameManager.Instance().ProduceEntity(Common.EntityType.CatchProps);
+        catchEffect.transform.SetParent(GameObject.Find("BackGround/Road").transform, false);
+        catchEffect.transform.position = transform.position;
         Destroy(transform.gameObject);
     }
 

@@ -36,19 +36,19 @@ public class Tank : BaseEntity
             }
             if (isFire)
             {
-                Vector3 v3 = Input.mousePosition;
-                if (v3.x > startPoint.x)
+                Vector3 mousePos = Input.mousePosition;
+                if (mousePos.x > startPoint.x)
                 {
-                    float rad = 180 / Mathf.PI * Mathf.Atan((v3.y - startPoint.y) / (v3.x - startPoint.x));
-                    if (rad > 0)
+                    float angle = 180 / Mathf.PI * Mathf.Atan((mousePos.y - startPoint.y) / (mousePos.x - startPoint.x));
+                    if (angle > 0)
                     {
-                        rad = Mathf.Clamp(rad, 0, 60);
+                        angle = Mathf.Clamp(angle, 0, 60);
                     }
-                    else if (rad < 0)
+                    else if (angle < 0)
                     {
-                        rad = Mathf.Clamp(rad, -30, 0);
+                        angle = Mathf.Clamp(angle, -30, 0);
                     }
-                    transform.localRotation = Quaternion.Euler(new Vector3(0, 0, rad));
+                    transform.localRotation = Quaternion.Euler(new Vector3(0, 0, angle));
                 }
                 gun.DoFire();
             }
