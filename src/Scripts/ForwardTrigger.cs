@@ -22,16 +22,16 @@ public class ForwardTrigger : MonoBehaviour
         }
 
         if(collider.CompareTag("LevelEnd")) {
-          BGControl m = BGControl.Instance;
-          if(m){
-            m.ChangeMovingMode ();
+          BGControl bgControl = BGControl.Instance;
+          if(bgControl){
+            bgControl.ChangeMovingMode ();
           }
         }
 
         if(collider.CompareTag("Player")) {
-          BGControl m = BGControl.Instance;
-          if(m){
-            m.StopCoroutine ("RunToEnd");
+          BGControl bgControl = BGControl.Instance;
+          if(bgControl){
+            bgControl.StopCoroutine ("RunToEnd");
           }
           //到达终点：按剩余血量记录星级（1-3），保留最好成绩
           RoleController role = GameManager.Instance().controller.runPlayer;
@@ -41,9 +41,9 @@ public class ForwardTrigger : MonoBehaviour
         }
         
         if(collider.CompareTag("GiftPos")) {
-          GiftCreater m = collider.GetComponent<GiftCreater> ();
-          if(m){
-            m.TouchGift ();
+          GiftCreater giftCreater = collider.GetComponent<GiftCreater> ();
+          if(giftCreater){
+            giftCreater.TouchGift ();
           }
         }
     }

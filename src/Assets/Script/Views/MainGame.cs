@@ -188,16 +188,16 @@ public class MainGame : BaseLayer
 
     public void MonsterState(bool isPause)
     {
-        Monster[] gameObjects = road.GetComponentsInChildren<Monster>();
-        for (int i = 0; i < gameObjects.Length; i++)
+        Monster[] monsters = road.GetComponentsInChildren<Monster>();
+        for (int i = 0; i < monsters.Length; i++)
         {
             if (isPause)
             {
-                gameObjects[i].MonsterPause();
+                monsters[i].MonsterPause();
             }
             else
             {
-                gameObjects[i].MonsterContinue();
+                monsters[i].MonsterContinue();
             }
         }
     }
@@ -671,8 +671,8 @@ public class MainGame : BaseLayer
 
     public void RoleCatchMagnet(BaseEventParameters msg)
     {
-        FloatEventParameters hpEvent = (FloatEventParameters) msg;
-        runPlayer.StartmagnetEffect(hpEvent.num);
+        FloatEventParameters magnetEvent = (FloatEventParameters) msg;
+        runPlayer.StartmagnetEffect(magnetEvent.num);
     }
 
     public void RoleHpAdd(BaseEventParameters msg)
@@ -690,10 +690,10 @@ public class MainGame : BaseLayer
 
     public void InvincibleAdd(BaseEventParameters msg)
     {
-        FloatEventParameters hpEvent = (FloatEventParameters) msg;
+        FloatEventParameters invincibleEvent = (FloatEventParameters) msg;
         if (manager.IsGameOn)
         {
-            runPlayer.SetInvincibleStatus(true, hpEvent.num);
+            runPlayer.SetInvincibleStatus(true, invincibleEvent.num);
         }
     }
 
@@ -799,9 +799,9 @@ public class MainGame : BaseLayer
                 hasResurgence = true;
             }
 
-            float diamondNumber = GameRule.GetRevivePrice(buyFuhuoNum+1);
-            diamondBuyCost.text = diamondNumber.ToString();
-            if (UserManager.instance.coin < diamondNumber)
+            float revivePrice = GameRule.GetRevivePrice(buyFuhuoNum+1);
+            diamondBuyCost.text = revivePrice.ToString();
+            if (UserManager.instance.coin < revivePrice)
             {
                 diamondBuyCost.color=Color.red;
             }
@@ -859,9 +859,9 @@ public class MainGame : BaseLayer
     {
         fuhuoAnimator.enabled = true;
 
-        float diamondNumber = GameRule.GetRevivePrice(buyFuhuoNum+1);
-        diamondBuyCost.text = diamondNumber.ToString();
-        diamondBuyCost.color = UserManager.instance.coin < diamondNumber ? Color.red : Color.white;
+        float revivePrice = GameRule.GetRevivePrice(buyFuhuoNum+1);
+        diamondBuyCost.text = revivePrice.ToString();
+        diamondBuyCost.color = UserManager.instance.coin < revivePrice ? Color.red : Color.white;
     }
 
     public void InvincibleState()

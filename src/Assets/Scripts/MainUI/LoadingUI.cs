@@ -17,7 +17,7 @@ public class LoadingUI : MonoBehaviour {
 		if(GameObject.Find("GameManager") == null)
 		{
 			var resPrefab = Resources.Load ("Prefabs/Managers/GameManager") as GameObject;
-			var resInstance = GameObject.Instantiate (resPrefab) as GameObject;
+			var resInstance = GameObject.Instantiate (resPrefab);
 			resInstance.transform.SetParent (null, false);
 			resInstance.name = "GameManager";
 		}
@@ -25,7 +25,7 @@ public class LoadingUI : MonoBehaviour {
 		if(GameObject.Find("AudioManager") == null)
 		{
 			var resPrefab = Resources.Load ("Prefabs/Managers/AudioManager") as GameObject;
-			var resInstance = GameObject.Instantiate (resPrefab) as GameObject;
+			var resInstance = GameObject.Instantiate (resPrefab);
 			resInstance.transform.SetParent (null, false);
 			resInstance.name = "AudioManager";
 		}
