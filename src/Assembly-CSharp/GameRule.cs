@@ -99,38 +99,38 @@ public class GameRule
 			break;
 		case Common.GunType.ProjectileGun:
 			propLevel = PropManager.GetPropInfo(PropType.ProjectileGun,  0);
-			info.level = (int)propLevel.level;
-			info.coin = (int)propLevel.price;
+			info.level = propLevel.level;
+			info.coin = propLevel.price;
 			info.bullets = propLevel.time;
-			info.atk = (int)propLevel.value;
+			info.atk = propLevel.value;
 			break;
 		case Common.GunType.IonGun:
 			propLevel = PropManager.GetPropInfo(PropType.IonGun,  0);
-			info.level = (int)propLevel.level;
-			info.coin = (int)propLevel.price;
+			info.level = propLevel.level;
+			info.coin = propLevel.price;
 			info.bullets = propLevel.time;
-			info.atk = (int)propLevel.value;
+			info.atk = propLevel.value;
 			break;
 		case Common.GunType.ScatterGun:
 			propLevel = PropManager.GetPropInfo(PropType.ScatterGun,  0);
-			info.level = (int)propLevel.level;
-			info.coin = (int)propLevel.price;
+			info.level = propLevel.level;
+			info.coin = propLevel.price;
 			info.bullets = propLevel.time;
-			info.atk = (int)propLevel.value;
+			info.atk = propLevel.value;
 			break;
 		case Common.GunType.ImpulseGun:
 			propLevel = PropManager.GetPropInfo(PropType.ImPlusGun,  0);
-			info.level = (int)propLevel.level;
-			info.coin = (int)propLevel.price;
+			info.level = propLevel.level;
+			info.coin = propLevel.price;
 			info.bullets = propLevel.time;
-			info.atk = (int)propLevel.value;
+			info.atk = propLevel.value;
 			break;
 		case Common.GunType.SoundWave:
 			propLevel = PropManager.GetPropInfo(PropType.SoundWaveGun,  0);
-			info.level = (int)propLevel.level;
-			info.coin = (int)propLevel.price;
+			info.level = propLevel.level;
+			info.coin = propLevel.price;
 			info.bullets = propLevel.time;
-			info.atk = (int)propLevel.value;
+			info.atk = propLevel.value;
 			break;
 		default:
 			return null;

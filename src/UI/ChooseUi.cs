@@ -26,10 +26,10 @@ public class ChooseUi : MonoBehaviour, EventReceiver.IEventReceiver
     {
         for (int i = 0; i < unclokRole.Length; i++)
         {
-            int temp = i + 1;
+            int roleIndex = i + 1;
             unclokRole[i].onClick.AddListener(() =>
             {
-                UnLock((RoleType)temp);
+                UnLock((RoleType)roleIndex);
             });
             MonoSingleton<GameManager>.Instance().SetImageSprite(unclokRole[i].GetComponent<Image>(), "Image_00026");
             MonoSingleton<GameManager>.Instance().SetImageSprite(unclokRole[i].transform.Find("name").GetComponent<Image>(), "Image_0006" + i);
@@ -87,13 +87,13 @@ public class ChooseUi : MonoBehaviour, EventReceiver.IEventReceiver
         for (int i = 0; i < roles.Length; i++)
         {
             roleData = UserManager.instance.GetRoleInfo((RoleType)i);
-            Text price = roles[i].transform.Find("Text").GetComponent<Text>();
+            Text levelText = roles[i].transform.Find("Text").GetComponent<Text>();
             if (roleData.unlock == true)
             {
                 roles[i].GetComponent<Button>().interactable = true;
-                price.text = "LV " + roleData.level;
+                levelText.text = "LV " + roleData.level;
             }
-            price.gameObject.SetActive(roleData.unlock);
+            levelText.gameObject.SetActive(roleData.unlock);
         }
         _manager.SetImageSprite(title, "Image_00014");
         if (tip)

@@ -18,16 +18,16 @@ public class HomeUI : MonoBehaviour {
         uiHelpRect.localScale = Vector3.zero;
         if (!GameObject.Find("GameManager"))
         {
-            var p = Resources.Load("Prefabs/Managers/GameManager") as GameObject;
-            var manager = (GameObject)Instantiate(p);
+            var gameManagerPrefab = Resources.Load("Prefabs/Managers/GameManager") as GameObject;
+            var manager = Instantiate(gameManagerPrefab);
             manager.transform.SetParent(null,false);
             manager.name = "GameManager";
         }
 
         if (!GameObject.Find("AudioManager"))
         {
-            var a = Resources.Load("Prefabs/Managers/AudioManager") as GameObject;
-            var Audiomanager = (GameObject)Instantiate(a);
+            var audioManagerPrefab = Resources.Load("Prefabs/Managers/AudioManager") as GameObject;
+            var Audiomanager = Instantiate(audioManagerPrefab);
             Audiomanager.transform.SetParent(null, false);
             Audiomanager.name = "AudioManager";
         }
@@ -46,18 +46,18 @@ public class HomeUI : MonoBehaviour {
     void ShowUI(string name)
     {
         Transform ui = transform.Find(name);
-        Vector3 v3 = Vector3.one;
+        Vector3 scale = Vector3.one;
         if (name == UI_Help)
         {
             float width = Screen.width;
             float height = Screen.height;
             if (height / width > 1.9f || width / height > 1.9f)
             {
-                v3 = new Vector3(1f, 0.9f, 1f);
+                scale = new Vector3(1f, 0.9f, 1f);
             }
         }
 
-        ui.GetComponent<RectTransform>().DOScale(v3, 0.3f);
+        ui.GetComponent<RectTransform>().DOScale(scale, 0.3f);
         ui.gameObject.SetActive(true);
     }
 

@@ -97,20 +97,20 @@ public class MainUI : MonoBehaviour,EventReceiver.IEventReceiver
             time += UserManager.instance.strengthTime;
         }
         string m = "0";
-        int i = ((int)time) / 60;
-        m += i.ToString() + ":";
-        int j = (int)(time - i * 60);
-        if (j == 0)
+        int minutes = ((int)time) / 60;
+        m += minutes.ToString() + ":";
+        int seconds = (int)(time - minutes * 60);
+        if (seconds == 0)
         {
             m += "00";
         }
         else
         {
-            if (j < 10)
+            if (seconds < 10)
             {
                 m += "0";
             }
-            m += j.ToString();
+            m += seconds.ToString();
         }
         if (m.Contains("-"))
         {

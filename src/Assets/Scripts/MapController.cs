@@ -92,8 +92,8 @@ public class MapController : MonoBehaviour
         Bg02Ctrl.RefreshLevelBg(2);
         initPageIndex = 2;
         
-        startPosition = GetMaxToWorldPos();
-        initPosition = GetMaxToWorldPos();
+        startPosition = GetMinToWorldPos();
+        initPosition = GetMinToWorldPos();
 
         lastDirection = false;
     }
@@ -101,14 +101,14 @@ public class MapController : MonoBehaviour
     public void ScrollCallback(Vector2 data)
     {
         //记录位置//如果滚动距离足够，判断需不需要切换
-        Vector3 _initPosition = GetMaxToWorldPos();
-        var value = _initPosition.x - startPosition.x;
-        if (Mathf.Abs(value) > 0 && _initPosition.x < initPosition.x)
+        Vector3 currentPosition = GetMinToWorldPos();
+        var distance = currentPosition.x - startPosition.x;
+        if (Mathf.Abs(distance) > 0 && currentPosition.x < initPosition.x)
         {
-            bool direction = value < 0;
+            bool direction = distance < 0;
             RefreshBg(Bg01Rect, Bg01Ctrl, direction);
             RefreshBg(Bg02Rect, Bg02Ctrl, direction);
-            startPosition = _initPosition;
+            startPosition = currentPosition;
         }
 
     }
@@ -180,9 +180,8 @@ public class MapController : MonoBehaviour
         transform.Find("ChooseRoleInMap").gameObject.SetActive(true);
     }
 
-    private Vector3 GetMaxToWorldPos()
+    private Vector3 GetMinToWorldPos()
     {
-        Vector3 pos = content.transform.TransformPoint(content.rect.min);
-        return pos;
+        return content.transform.TransformPoint(content.rect.min);
     }
 }

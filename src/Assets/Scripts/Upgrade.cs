@@ -47,11 +47,11 @@ public class Upgrade : MonoBehaviour
 
     void OnValueChanged()
     {
-        var text = transform.Find("Coin/Value").GetComponent<Text>();
-        text.text = UserManager.instance.coin.ToString();
+        var coinText = transform.Find("Coin/Value").GetComponent<Text>();
+        coinText.text = UserManager.instance.coin.ToString();
 
-        var text1 = transform.Find("Gold/Value").GetComponent<Text>();
-        text1.text = UserManager.instance.gold.ToString();
+        var goldText = transform.Find("Gold/Value").GetComponent<Text>();
+        goldText.text = UserManager.instance.gold.ToString();
 
         if (currentRoleInfo == null)
             currentRoleInfo = UserManager.instance.GetRoleInfo(Common.RoleType.LSL);
@@ -125,18 +125,18 @@ public class Upgrade : MonoBehaviour
         else
             skill1.text = "+" + (next.uniqueSkill - role.uniqueSkill).ToString();
 
-        var plus = transform.Find("DetailPanel/Tap").GetComponent<Text>();
-        plus.text = role.tap.ToString();
-        var plus1 = transform.Find("DetailPanel/Tap1").GetComponent<Text>();
-        plus1.text = "+" + (next.tap - role.tap).ToString();
+        var tap = transform.Find("DetailPanel/Tap").GetComponent<Text>();
+        tap.text = role.tap.ToString();
+        var tap1 = transform.Find("DetailPanel/Tap1").GetComponent<Text>();
+        tap1.text = "+" + (next.tap - role.tap).ToString();
 
-        var point = transform.Find("DetailPanel/Jump").GetComponent<Text>();
-        point.text = role.jump.ToString();
-        var point1 = transform.Find("DetailPanel/Jump1").GetComponent<Text>();
+        var jump = transform.Find("DetailPanel/Jump").GetComponent<Text>();
+        jump.text = role.jump.ToString();
+        var jump1 = transform.Find("DetailPanel/Jump1").GetComponent<Text>();
         if (role.jumpMax && next.jumpMax)
-            point1.text = "Max";
+            jump1.text = "Max";
         else
-            point1.text = "+" + (next.jump - role.jump).ToString();
+            jump1.text = "+" + (next.jump - role.jump).ToString();
 
         int intRoleType = (int)role.roleType;
         var weapon = transform.Find("DetailPanel/Weapon").GetComponent<Image>();
@@ -174,17 +174,17 @@ public class Upgrade : MonoBehaviour
             case Feature.Atk:
                 atk.color = new Color(0.4f, 1, 0);
                 hp.color = Color.white;
-                point.color = Color.white;
+                jump.color = Color.white;
                 skill.color = Color.white;
                 break;
             case Feature.Hp:
                 hp.color = new Color(0.4f, 1, 0);
                 atk.color = Color.white;
-                point.color = Color.white;
+                jump.color = Color.white;
                 skill.color = Color.white;
                 break;
             case Feature.Jump:
-                point.color = new Color(0.4f, 1, 0);
+                jump.color = new Color(0.4f, 1, 0);
                 atk.color = Color.white;
                 hp.color = Color.white;
                 skill.color = Color.white;
@@ -193,7 +193,7 @@ public class Upgrade : MonoBehaviour
                 skill.color = new Color(0.4f, 1, 0);
                 atk.color = Color.white;
                 hp.color = Color.white;
-                point.color = Color.white;
+                jump.color = Color.white;
                 break;
         }
 
