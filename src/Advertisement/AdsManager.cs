@@ -43,14 +43,14 @@ public class AdsManager
 
     public void PlayAds(System.Action<PlayResult> callback)
     {
-        SDKManager.Instance.PlayAD(AdPlayState =>
+        SDKManager.Instance.PlayAD(state =>
         {
-            switch (AdPlayState)
+            switch (state)
             {
-                case global::AdPlayState.Fail:
+                case AdPlayState.Fail:
                     callback(PlayResult.Failed);
                     break;
-                case global::AdPlayState.Success:
+                case AdPlayState.Success:
                     callback(PlayResult.Success);
                     break;
             }

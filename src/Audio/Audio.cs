@@ -67,7 +67,7 @@ public class Audio : MonoBehaviour
         asource.PlayDelayed(time);
     }
 
-    public static Audio Play(string path, float _volume, bool mIsLoop)
+    public static Audio Play(string path, float _volume, bool isLoop)
     {
         GameObject gameObject = new GameObject();
         gameObject.transform.SetParent(GameObject.Find("Audio").transform);
@@ -76,7 +76,7 @@ public class Audio : MonoBehaviour
         AudioClip clip = Resources.Load(path) as AudioClip;
         audio.mVolume = _volume;
         audio.mclip = clip;
-        audio.PlayAudio(mIsLoop, _volume);
+        audio.PlayAudio(isLoop, _volume);
         return audio;
     }
 

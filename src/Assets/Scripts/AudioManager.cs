@@ -223,7 +223,7 @@ public class AudioManager : MonoSingleton<AudioManager>
         PlayBackGroundMusic(clip);
     }
 
-    public void PlayEffect(AudioClip effectClip, float valume = 1)
+    public void PlayEffect(AudioClip effectClip, float volume = 1)
     {
         if (effectClip == null)
         {
@@ -233,7 +233,7 @@ public class AudioManager : MonoSingleton<AudioManager>
 
         AudioSource audioSourceEffect = effectSourcesList[0];
 
-        audioSourceEffect.PlayOneShot(effectClip, valume);
+        audioSourceEffect.PlayOneShot(effectClip, volume);
     }
 
 
@@ -250,8 +250,8 @@ public class AudioManager : MonoSingleton<AudioManager>
 
     public void PlayEffect(string effectName)
     {
-        string bgEffectRes = "Audios/" + effectName;
-        AudioClip clip = Resources.Load(bgEffectRes) as AudioClip;
+        string effectRes = "Audios/" + effectName;
+        AudioClip clip = Resources.Load(effectRes) as AudioClip;
         PlayEffect(clip);
     }
 

@@ -72,8 +72,8 @@ public class MissionInfo : MonoBehaviour
     {
         if (UserManager.instance.Strength <= 0)
         {
-            string text = GameManager.Instance().GetMutiLanguage("Text_00033");
-            DlgAlert.Show(text);
+            string message = GameManager.Instance().GetMutiLanguage("Text_00033");
+            DlgAlert.Show(message);
             return;
         }
 

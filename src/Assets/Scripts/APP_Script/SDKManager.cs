@@ -56,10 +56,10 @@ public class SDKManager : MonoBehaviour {
         resultAdAction = action;
     }
 
-    public void PlayVideoResult(string s)
+    public void PlayVideoResult(string result)
     {
-        int state = int.Parse(s);
-        Debug.Log("state========>"+s);
+        int state = int.Parse(result);
+        Debug.Log("state========>"+result);
         switch ((AdPlayState)state)
         {
             case AdPlayState.Success:

@@ -81,18 +81,16 @@ public class ResultUI : BaseLayer
         //赋值游戏控制器
         _controller = controller;
 
-        float size;
-        float number;
+        float scorePerGold;
         if (manager.gameHardDegree <= 40)
         {
-            number = Mathf.Ceil(manager.gameHardDegree / 10f);
-            size = number * 10;
+            scorePerGold = Mathf.Ceil(manager.gameHardDegree / 10f) * 10;
         }
         else
         {
-            size = 50;
+            scorePerGold = 50;
         }
-        gold = (int)(score / size);
+        gold = (int)(score / scorePerGold);
         goldText.text = gold.ToString();
         scoreText.text = score.ToString();
         coin = diamondNum;

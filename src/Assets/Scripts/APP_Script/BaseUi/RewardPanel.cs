@@ -10,7 +10,7 @@ public class RewardPanel : MonoBehaviour {
 
     int coin;
     int diamond;
-    float dura;
+    float progress;
     bool isEnd;
     float runningTime;
     float allTime = 2;
@@ -33,15 +33,15 @@ public class RewardPanel : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         if (isEnd) return;
-        if (dura < 1)
+        if (progress < 1)
         {
             coin_text.transform.localScale = Vector3.one;
             diamond_text.transform.localScale = Vector3.one;
 
             runningTime += Time.deltaTime;  
-            dura = Mathf.Clamp01(runningTime / allTime);
-            int _coin = (int)(dura * coin);
-            int _diamond = (int)(dura * diamond);
+            progress = Mathf.Clamp01(runningTime / allTime);
+            int _coin = (int)(progress * coin);
+            int _diamond = (int)(progress * diamond);
             coin_text.text = "+"+_coin.ToString();
             diamond_text.text = "+" + _diamond.ToString();
         }
