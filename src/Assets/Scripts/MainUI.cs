@@ -96,27 +96,27 @@ public class MainUI : MonoBehaviour,EventReceiver.IEventReceiver
         {
             time += UserManager.instance.strengthTime;
         }
-        string m = "0";
+        string timeText = "0";
         int minutes = ((int)time) / 60;
-        m += minutes.ToString() + ":";
+        timeText += minutes.ToString() + ":";
         int seconds = (int)(time - minutes * 60);
         if (seconds == 0)
         {
-            m += "00";
+            timeText += "00";
         }
         else
         {
             if (seconds < 10)
             {
-                m += "0";
+                timeText += "0";
             }
-            m += seconds.ToString();
+            timeText += seconds.ToString();
         }
-        if (m.Contains("-"))
+        if (timeText.Contains("-"))
         {
             return "--:--";
         }
-        return m;
+        return timeText;
     }
 
     #endregion
