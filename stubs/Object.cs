@@ -106,7 +106,6 @@ namespace UnityEngine
         public bool activeInHierarchy => _active && (_transform._parent == null || _transform._parent.gameObject.activeInHierarchy);
         internal bool InScene => _transform.root.gameObject._inScene && !_destroyed;
         internal bool Live => activeInHierarchy && InScene;
-        public GameObject scene => this;
 
         public void SetActive(bool value)
         {
