@@ -799,7 +799,7 @@ public class RoleController : BaseEntity
 
     private void OnCollisionEnter2D(Collision2D coll)
     {
-        if ((comboCount != 0 && !coll.gameObject.CompareTag("DeadLine")) || (!_isInGround && coll.gameObject.CompareTag(Tags.Ground)))
+        if ((comboCount != 0 && !coll.gameObject.CompareTag(Tags.DeadLine)) || (!_isInGround && coll.gameObject.CompareTag(Tags.Ground)))
         {
             if (!CheckGround())
             {
@@ -810,7 +810,7 @@ public class RoleController : BaseEntity
             jumpCount = 0;
             _isInGround = true;
         }
-        else if (coll.gameObject.CompareTag("DeadLine"))
+        else if (coll.gameObject.CompareTag(Tags.DeadLine))
         {
             DoHurt(curHp + 5, false);
         }
