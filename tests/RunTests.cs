@@ -236,6 +236,91 @@ public class RunTests
     }
 
     [Fact]
+    public void DyingWithNoReviveLeftShowsTheResultWithoutTheReviveMusic()
+    {
+        StartRun();
+        NoWaves();
+        typeof(MainGame).GetField("resurgenceCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(Controller.GetMainGame(), 0u);
+        Role.DoHurt(Role.curHp + 5, false);
+        Until(() => Game.Shown(Result), 2, "the result");
+        Assert.False(Game.Shown(Revive));
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip != null && s.clip.name == "SE_freeReward_add");
+    }
+
+    [Fact]
+    public void HurtsThatShowNoScoreDropNoGold()
+    {
+        StartRun();
+        NoWaves();
+        foreach (var prefab in new[] { "Prefabs/Monsters/Monster0", "Prefabs/Obstacles/HarmObject" })
+        {
+            var entity = Spawn<BaseEntity>(prefab, 5);
+            Engine.Step();
+            entity.DoHurt(entity.curHp + 100, false);
+            Engine.Step();
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<GoldIcon>());
+        }
+    }
+
+    [Fact]
+    public void DamageTextFadesAsItRises()
+    {
+        StartRun();
+        NoWaves();
+        var monster = Spawn<Monster>("Prefabs/Monsters/Monster0", 5);
+        Engine.Step();
+        monster.DoHurt(10);
+        Engine.Step();
+        var text = UnityEngine.Object.FindObjectOfType<TextEffect>().GetComponent<Text>();
+        Game.Wait(0.05f);
+        float alpha = text.color.a;
+        Game.Wait(0.05f);
+        Assert.True(text.color.a < alpha && alpha < 1, "the text fades");
+    }
+
+    [Fact]
+    public void AreaBulletsHurtTheEntityOfAHitPartThatHasNone()
+    {
+        StartRun();
+        NoWaves();
+        foreach (var (prefab, target, tuitui) in new[] {
+            ("Prefabs/Bullets/Accelerate", "Prefabs/Monsters/Monster0", true),
+            ("Prefabs/Bullets/Accelerate", "Prefabs/Obstacles/HarmObject", true),
+            ("Prefabs/Bullets/Accelerate", "Prefabs/Monsters/Monster0", false),
+            ("Prefabs/Bullets/RoleBullet", "Prefabs/Monsters/Monster0", false),
+            ("Prefabs/Bullets/TuiTui", "Prefabs/Obstacles/HarmObject", false) })
+        {
+            var entity = Spawn<BaseEntity>(target, 5);
+            var part = new GameObject("Part") { tag = entity.tag };
+            part.AddComponent<BoxCollider2D>().isTrigger = true;
+            part.transform.SetParent(entity.transform, false);
+            var bullet = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab))).GetComponent<Bullet>();
+            bullet.transform.position = new Vector3(0, 50, 0);
+            Engine.Step();
+            (entity.Hp, entity.curHp, bullet.damage, bullet.isAreaAttack, bullet.colliderRadius) = (1000, 1000, 20, true, 1);
+            if (bullet is AccelerateBullet accelerate) accelerate.hasTuitui = tuitui;
+            bullet.transform.position = entity.transform.position;
+            bullet.DoTrigger(entity.GetComponent<Collider2D>());
+            Assert.True(entity.curHp < 1000 - 25, prefab + " on " + target + ": the part's hit hurts its entity too");
+            UnityEngine.Object.Destroy(entity.gameObject);
+            Engine.Step();
+        }
+    }
+
+    [Fact]
+    public void AComboWhoseDelayEndsLeavesTheRole()
+    {
+        StartRun();
+        NoWaves();
+        var monster = Spawn<Monster>("Prefabs/Monsters/Monster0", 5);
+        Engine.Step();
+        Role.AddComboObject(monster.entityId, 0.1f, 0);
+        Role.NotificationEnterCombo(monster.entityId, monster);
+        Game.Wait(0.2f);
+        Assert.Empty(Role.comboObjectList);
+    }
+
+    [Fact]
     public void TheInvincibleRoleKillsWhatRunsIntoIt()
     {
         StartRun();

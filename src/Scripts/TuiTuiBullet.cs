@@ -65,12 +65,12 @@ public class TuiTuiBullet : Bullet
                             if (hitObject.CompareTag(Tags.Monster) || hitObject.CompareTag(Tags.HarmProp))
                             {
                                 BaseEntity monsterEntity = hitObject.gameObject.GetComponent<BaseEntity>();
+                                if (monsterEntity == null)
+                                {
+                                    monsterEntity = hitObject.transform.parent.GetComponent<BaseEntity>();
+                                }
                                 if (monsterEntity.enableHurt)
                                 {
-                                    if (monsterEntity == null)
-                                    {
-                                        monsterEntity = coll.transform.parent.GetComponent<BaseEntity>();
-                                    }
                                     monsterEntity.DoHurt(damage, true);
                                 }
                             }
@@ -167,6 +167,10 @@ public class TuiTuiBullet : Bullet
                 if (hitObject.CompareTag(Tags.Monster) || hitObject.CompareTag(Tags.HarmProp))
                 {
                     BaseEntity monsterEntity = hitObject.gameObject.GetComponent<BaseEntity>();
+                    if (monsterEntity == null)
+                    {
+                        monsterEntity = hitObject.transform.parent.GetComponent<BaseEntity>();
+                    }
                     if (monsterEntity.enableHurt)
                     {
                         monsterEntity.DoHurt(damage, true);

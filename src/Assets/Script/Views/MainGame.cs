@@ -786,6 +786,7 @@ public class MainGame : BaseLayer
             if (resurgenceCount <= 0)
             {
                 GameDone();
+                return;
             }
             bgChangeController.PauseBgChange(true);
 

@@ -85,12 +85,12 @@ public class AccelerateBullet : Bullet {
                                 if (obj.CompareTag(Common.Tags.Monster))
                                 {
                                     var mon = obj.gameObject.GetComponent<Monster>();
+                                    if (mon == null)
+                                    {
+                                        mon = obj.transform.parent.GetComponent<Monster>();
+                                    }
                                     if (mon.enableHurt)
                                     {
-                                        if (mon == null)
-                                        {
-                                            mon = coll.transform.parent.GetComponent<Monster>();
-                                        }
                                         if (!mon.isBoss)
                                         {
                                             var pos = mon.transform.position;
@@ -104,12 +104,12 @@ public class AccelerateBullet : Bullet {
                                 else if (obj.CompareTag(Common.Tags.HarmProp))
                                 {
                                     var bomb = obj.gameObject.GetComponent<BaseEntity>();
+                                    if (bomb == null)
+                                    {
+                                        bomb = obj.transform.parent.GetComponent<BaseEntity>();
+                                    }
                                     if (bomb.enableHurt)
                                     {
-                                        if (bomb == null)
-                                        {
-                                            bomb = coll.transform.parent.GetComponent<BaseEntity>();
-                                        }
                                         bomb.DoHurt(this.damage, true);
                                     }
                                 }
@@ -117,12 +117,12 @@ public class AccelerateBullet : Bullet {
                             else if (obj.CompareTag(Common.Tags.HarmProp) || obj.CompareTag(Common.Tags.Monster))
                             {
                                 var entity = obj.gameObject.GetComponent<BaseEntity>();
+                                if(entity==null)
+                                {
+                                    entity = obj.transform.parent.GetComponent<BaseEntity>();
+                                }
                                 if (entity.enableHurt)
                                 {
-                                    if(entity==null)
-                                    {
-                                        entity = coll.transform.parent.GetComponent<BaseEntity>();
-                                    }
                                     entity.DoHurt(this.damage, true);
                                 }
                             }

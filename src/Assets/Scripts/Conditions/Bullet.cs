@@ -152,12 +152,12 @@ public class Bullet : BaseEntity
                                 if (obj.CompareTag(Common.Tags.Monster) || obj.CompareTag(Common.Tags.HarmProp))
                                 {
                                     var entity = obj.gameObject.GetComponent<BaseEntity>();
+                                    if (entity == null)
+                                    {
+                                        entity = obj.transform.parent.GetComponent<BaseEntity>();
+                                    }
                                     if (entity.enableHurt)
                                     {
-                                        if (entity == null)
-                                        {
-                                            entity = coll.transform.parent.GetComponent<BaseEntity>();
-                                        }
                                         entity.DoHurt(this.damage, true);
                                     }
                                 }

@@ -369,7 +369,7 @@ public class RoleController : BaseEntity
                 comboDelayDic.Remove(i);
                 comboDelayDicMapping.Remove(i);
                 damageNumDic.Remove(i);
-                NotificationExitCombo(entityId);
+                NotificationExitCombo(i);
             }
             comboDelayDicRemove.Clear();
         }

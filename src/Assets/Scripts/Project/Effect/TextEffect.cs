@@ -85,7 +85,7 @@ public class TextEffect : MonoBehaviour {
     /// <param name="value"></param>
     public void BetweenColorByCor(Text obj, float from, float to, float value)
     {
-        float alpha = from * percent + to * (1 - percent);
+        float alpha = from * (1 - percent) + to * percent;
         obj.color = new Color32(255, 0, 0, (byte)(alpha));
     }
 
@@ -94,6 +94,7 @@ public class TextEffect : MonoBehaviour {
     {
         _bornPos = bornPos;
         _num = num;
+        textType = type;
     }
 
     public void DestorySelf()

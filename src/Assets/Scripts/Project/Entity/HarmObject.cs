@@ -108,7 +108,7 @@ public class HarmObject : BaseEntity
 
     public override void DoHurt(float damage, bool isShow = true)
     {
-        base.DoHurt(damage);
+        base.DoHurt(damage, isShow);
         if (enableBroken)
         {
             if (curHp <= 0)

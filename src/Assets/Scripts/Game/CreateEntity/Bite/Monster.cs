@@ -439,7 +439,7 @@ public class Monster : BaseEntity
 
     public override void DoHurt(float damage, bool isShow = true)
     {
-        base.DoHurt(damage);
+        base.DoHurt(damage, isShow);
     }
 
     public override void DoComboTrigger(int ComboNum, float damageNum)
