@@ -154,4 +154,14 @@ public class HighScoreTests
         int now = GameRule.Now();
         Assert.InRange(int.Parse(PlayerPrefs.GetString("highscore").Split(',')[1].Split(':')[1]), now - 2, now);
     }
+
+    [Fact]
+    public void ClearingAllDataClearsTheLoadedScoresToo()
+    {
+        Saved((50000, 9000));
+        var user = UserManager.instance;
+        user.LoadHighScore();
+        user.ClearAllData();
+        Assert.Equal(0, user.LoadHighScore()[0][0]);
+    }
 }

@@ -271,6 +271,18 @@ public class MapTests
     }
 
     [Fact]
+    public void StrengthComesBackOnceWhileTheGameRunsWhenFiveMinutesHavePassed()
+    {
+        Game.ToHome();
+        PlayerPrefs.SetInt("Strength", 5);
+        PlayerPrefs.SetString("StrengthRecoverTime", (UserManager.instance.GetTotleSeconds() - 300).ToString());
+        Game.Wait(1.1f);
+        Assert.Equal(6, Strength);
+        Game.Wait(1.1f);
+        Assert.Equal(6, Strength);
+    }
+
+    [Fact]
     public void PagingStopsAtTheFirstAndTheLastPage()
     {
         OpenMap();

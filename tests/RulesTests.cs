@@ -70,6 +70,14 @@ public class RulesTests
         Assert.Equal(user.strengthMax, user.Strength);
     }
 
+    [Fact]
+    public void ASingletonFoundTwiceIsStillGiven()
+    {
+        new GameObject("A").AddComponent<UIManager>();
+        new GameObject("B").AddComponent<UIManager>();
+        Assert.NotNull(UIManager.Instance());
+    }
+
     class Receiver : EventReceiver.IEventReceiver { public float got; }
 
     [Fact]

@@ -233,10 +233,12 @@ public class GameManager : MonoSingleton<GameManager>
 
     private bool CheckStrengthRecover()
     {
-        DateTime timeNow = System.DateTime.Now;
-        if (timeNow.Minute % 5 == 0 && timeNow.Second == 0)
+        double timeNow = UserManager.instance.GetTotleSeconds();
+        double lastRecoverTime;
+        double.TryParse(PlayerPrefs.GetString("StrengthRecoverTime"), out lastRecoverTime);
+        if (timeNow - lastRecoverTime >= UserManager.instance.strengthTime)
         {
-            PlayerPrefs.SetString("StrengthRecoverTime", UserManager.instance.GetTotleSeconds().ToString());
+            PlayerPrefs.SetString("StrengthRecoverTime", (lastRecoverTime + UserManager.instance.strengthTime).ToString());
             return true;
         }
         return false;

@@ -13,7 +13,7 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
             instance = FindObjectOfType<T>();
             if (FindObjectsOfType<T>().Length > 1)
             {
-                return null;
+                return instance;
             }
 
             if (instance == null)

@@ -453,6 +453,7 @@ public class UserManager {
 	public void ClearAllData()
 	{
 		PlayerPrefs.SetString ("highscore", string.Empty);
+		_highScores = null;
 		PlayerPrefs.SetInt ("life", 0);
 		PlayerPrefs.SetInt ("uniqueSkill", 0);
 		PlayerPrefs.SetInt ("hp", 0);
