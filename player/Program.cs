@@ -75,7 +75,7 @@ static class Program
         var scroll = go == null ? null : go.GetComponent<ScrollRect>();
         if (scroll == null) { Console.WriteLine("drag: no active ScrollRect at " + w[1]); return; }
         // a finger moves at most 40 px a frame, and the ScrollRect reports each frame's move
-        var delta = new Vector2(float.Parse(w[2]), float.Parse(w[3]));
+        var delta = new Vector2(float.Parse(w[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(w[3], System.Globalization.CultureInfo.InvariantCulture));
         int frames = Math.Max(1, (int)Math.Ceiling(delta.magnitude / 40));
         for (int i = 0; i < frames && !_quit; i++) { scroll.Drag(delta / frames); Run(0); }
     }

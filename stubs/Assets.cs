@@ -68,7 +68,7 @@ namespace UnityEngine
         [NonSerialized] AudioClip _shot;
         [NonSerialized] float _shotEnd;
         public bool isPlaying => !_destroyed && (_shot != null && Time.unscaledTime < _shotEnd
-            || _playing && clip != null && (loop || Time.unscaledTime - _start < clip.length) && Time.unscaledTime >= _start);
+            || _playing && clip != null && (loop || Time.unscaledTime - _start < clip.length)); // a delayed start counts as playing, as in Unity
         public float time => _playing ? Time.unscaledTime - _start : 0;
         public void Play() { _playing = true; _start = Time.unscaledTime; }
         public void PlayDelayed(float delay) { _playing = true; _start = Time.unscaledTime + delay; }

@@ -91,6 +91,15 @@ public class StartTests
         Assert.Equal("Audio/SE_freeReward_add", Object.FindObjectOfType<Audio>().name);
         Game.Wait(1);
         Assert.Null(Object.FindObjectOfType<Audio>());
+
+        bool done = false;
+        float length = Audio.AudioLength("Audios/SE_freeReward_add");
+        Audio.Play("Audios/SE_freeReward_add", 1, () => done = true, 1, 0.5f);
+        Game.Wait(0.5f + length * 1.5f);
+        Assert.False(done, "after its delay the clip plays once more before it ends");
+        Game.Wait(length);
+        Assert.True(done);
+        Assert.Null(Object.FindObjectOfType<Audio>());
     }
 
     [Theory]

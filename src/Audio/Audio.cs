@@ -99,6 +99,7 @@ public class Audio : MonoBehaviour
         audio.mclip = clip;
         audio.PlayDelayAudio(false, _volume, time);
         audio.mAction = action;
+        audio.count = count;
         return audio;
     }
 

@@ -14,7 +14,7 @@ public class RoleTrail : MonoBehaviour
         curTime = timeOffset;
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetKey(KeyCode.Space))
         {

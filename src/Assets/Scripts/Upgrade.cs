@@ -233,7 +233,6 @@ public class Upgrade : MonoBehaviour
         }
         else
         {
-            AudioManager.Instance().OnButtonAudioPlay();
             DialogGetCoin.Create();
         }
     }
