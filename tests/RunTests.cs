@@ -321,6 +321,21 @@ public class RunTests
     }
 
     [Fact]
+    public void TheSkillsAutoFireRestsWhileTheGameIsPaused()
+    {
+        StartRun();
+        NoWaves();
+        Key(KeyCode.Q);
+        Key(KeyCode.P);
+        int fired = UnityEngine.Object.FindObjectsOfType<Bullet>().Length;
+        Game.Wait(2);
+        Assert.Equal(fired, UnityEngine.Object.FindObjectsOfType<Bullet>().Length);
+        Game.Click("Canvas/PausePanel(Clone)/GoOn");
+        Until(() => Manager.IsGameOn, 4, "the countdown ends");
+        Until(() => UnityEngine.Object.FindObjectsOfType<Bullet>().Length > fired, 1, "the auto-fire goes on");
+    }
+
+    [Fact]
     public void TheInvincibleRoleKillsWhatRunsIntoIt()
     {
         StartRun();

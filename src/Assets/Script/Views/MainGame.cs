@@ -539,7 +539,7 @@ public class MainGame : BaseLayer
             _controller.GameUpdate(Time.deltaTime);
         }
 
-        if (isFire || isAutoFire)
+        if (manager.IsGameOn && (isFire || isAutoFire))
         {
             if (currentFireTime >= 0)
             {
