@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Common;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -240,7 +241,7 @@ public class RunTests
     {
         StartRun();
         NoWaves();
-        typeof(MainGame).GetField("resurgenceCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(Controller.GetMainGame(), 0u);
+        typeof(MainGame).GetField("resurgenceCount", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Controller.GetMainGame(), 0u);
         Role.DoHurt(Role.curHp + 5, false);
         Until(() => Game.Shown(Result), 2, "the result");
         Assert.False(Game.Shown(Revive));
